@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TakeScreenshot : MonoBehaviour {
+    private int screenshotCount;
+ 
+    void Update () {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FXEffectsReseter : MonoBehaviour {
+
+    void OnEnable()
+    {
+        particleSystem.Clear();
+    }
+}
