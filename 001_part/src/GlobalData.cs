@@ -523,7 +523,7 @@ public class GlobalData : MonoBehaviour {
 			}
 		} else {
 
-			if (stadium == StadiumSize.Regular) {
+			if (stadium == StadiumSize.Little) {
 				time_level = "med_";
 			} else {
 				if (stadium == StadiumSize.Medium) {

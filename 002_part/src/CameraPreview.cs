@@ -26,7 +26,7 @@ public class CameraPreview : MonoBehaviour
     
 	void Update ()
     {
-        if(GlobalData.state ==  GameState.CAREER)
+        if(GlobalData.state ==  GameState.Career)
         {
             if(CareerConfig.minutePart > 0 || CareerConfig.part > 1)
             {
@@ -73,7 +73,7 @@ public class CameraPreview : MonoBehaviour
         {
             transform.position = new Vector3(transform.position.x + 12f*Time.deltaTime, transform.position.y, transform.position.z);
         }
-        if(Input.GetMouseButton(0) || Time.realtimeSinceStartup - timeNow > 28f || CustomInputManager.GetButtonGUI(CustomInputManager.ButtonType.Select, CustomInputManager.PlayerType.First))
+        if(Input.GetMouseButton(0) || Time.realtimeSinceStartup - timeNow > 28f || CustomInputManager.GetButtonGUI(CustomInputManager.ButtonType.ButtonA, CustomInputManager.PlayerType.Player1))
         {
             if(Input.GetMouseButton(0))
             {
@@ -97,7 +97,7 @@ public class CameraPreview : MonoBehaviour
         {
             sostre.renderer.enabled = false;
         }
-        AdsManager.showBanner(true);
+        mobileIntegration.showAd();
         GlobalData.introScene = false;
     }
 }

@@ -49,7 +49,7 @@ public class Control : MonoBehaviour {
 	// Use this for initialization
 	private void Start () {
 		//Mute application music
-		MyUnitySingleton.pauseMusic();
+		MusicSingleton.pauseMusic();
 
 		GlobalData.pauseState = false;
 		cam = Camera.main;
@@ -83,7 +83,7 @@ public class Control : MonoBehaviour {
 		mobileIntegration.autoHideAd(15f);
 
 		if (timerEnd != 0 && timerEnd < Time.realtimeSinceStartup){
-			MyUnitySingleton.playMusic();
+			MusicSingleton.playMusic();
 			GlobalData.EndMatch();
 			return;
 		}
@@ -296,6 +296,7 @@ public class Control : MonoBehaviour {
 			GlobalData.penaltyForce = dir * sizePowerBar;
 
 			has_shot = true;
+			ai_shoot = true;
 		}
 	}
 	

@@ -72,10 +72,10 @@ public class FlagsManager : MonoBehaviour {
 		
 		if (instance == null) {
 			
-			if ( FlagsManagerSingleton.GetInstance() == null)
+			if ( MusicSingleton.GetInstance() == null)
 				return null;
 			else
-				instance = FlagsManagerSingleton.GetInstance().gameObject.GetComponent< FlagsManager>();
+				instance = MusicSingleton.GetInstance().gameObject.GetComponent< FlagsManager>();
 		}
 		
 		return instance;

@@ -99,7 +99,7 @@ public class GUIControllerCompetitionGroups : BravinexGUIController {
 		}
 
 		if (element == "next") {
-			scn.changeScreen(GameScreen.COMPETITION_RESULTS);
+			scn.changeScreen(GameScreen.CompetitionLeagues);
 			return;
 				}
 		if (element == "back") {
@@ -111,7 +111,7 @@ public class GUIControllerCompetitionGroups : BravinexGUIController {
 	public override void goBack()
 	{
 
-		scn.changeScreen(GameScreen.START_MENU);
+		scn.changeScreen(GameScreen.MainMenu);
 	}
 	
 }

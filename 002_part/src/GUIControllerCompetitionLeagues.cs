@@ -48,7 +48,7 @@ public class GUIControllerCompetitionLeagues : BravinexGUIController {
 
 
 			if( competition.fase > 1){
-				scn.changeScreenInmediate(GameScreen.COMPETITION_RESULTS_FINAL_PHASE);
+				scn.changeScreenInmediate(GameScreen.Finals);
 				return;
 			}
 
@@ -197,7 +197,7 @@ public class GUIControllerCompetitionLeagues : BravinexGUIController {
 				
 				GlobalData.setDifficult(GlobalData.currentcompetition.dificulty);
 				GlobalData.setDuration(GlobalData.currentcompetition.match_time);
-				scn.changeScreen (GameScreen.PRE_GAME);
+				scn.changeScreen (GameScreen.MatchPreview);
 			}
 			
 		}
@@ -224,7 +224,7 @@ public class GUIControllerCompetitionLeagues : BravinexGUIController {
 	public override void goBack()
 	{
 
-		scn.changeScreen(GameScreen.START_MENU);
+		scn.changeScreen(GameScreen.MainMenu);
 	}
 
 	private BravinexGUI.GUIObjectData getObjectData(string text, Texture tex){

@@ -55,7 +55,7 @@ public class GUIControllerControlHelp : BravinexGUIController {
 			gui.FindElement("hint_text").setText(hint_keys[Random.Range(0,hint_keys.Length)]);
 
 			if ( ! GlobalData.video_viewed){
-				AdsManager.showInterstitial();
+				mobileIntegration.showInterstitial();
 			}
 
 			GlobalData.video_viewed = false;

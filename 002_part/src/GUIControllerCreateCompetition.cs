@@ -180,22 +180,22 @@ public class GUIControllerCreateCompetition : BravinexGUIController {
 			
 						GlobalData.currentcompetition = competitions[index];
 
-						scn.changeScreen(GameScreen.COMPETITION_RESULTS);
+						scn.changeScreen(GameScreen.CompetitionLeagues);
 					}else{
 
 						GlobalData.currentcompetition = new SavedCompetition();
 						GlobalData.currentcompetition.data = 1;
 			GlobalData.currentcompetition.id = maxid+1;
 
-			GlobalData.state = GameState.CAREER;
+			GlobalData.state = GameState.CompetitionCreation;
 
-			scn.changeScreen(GameScreen.CREATE_COMPETITION_SELECT_COMPETITION);
+			scn.changeScreen(GameScreen.CompetitionType);
 		}
 		
 	}
 	
 	public override void goBack(){
-		scn.changeScreen(GameScreen.MAIN_MENU);
+		scn.changeScreen(GameScreen.MainMenu);
 	}
 	
 	

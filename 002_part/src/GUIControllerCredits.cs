@@ -31,7 +31,7 @@ public class GUIControllerCredits : BravinexGUIController
 
 	public override void goBack()
 	{
-		scn.changeScreen(GameScreen.MAIN_MENU);
+		scn.changeScreen(GameScreen.MainMenu);
 	}
 
 	public override void OnClickListener(string gameobj, string element, int index, int player)

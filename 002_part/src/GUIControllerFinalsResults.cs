@@ -22,7 +22,7 @@ public class  GUIControllerFinalsResults: BravinexGUIController {
 		}
 
 
-		Team teamData = Team.loadTeam(GlobalData.database, GlobalData.state==GameState.LEAGUE?355:GlobalData.currentcompetition.user_team);
+		Team teamData = Team.loadTeam(GlobalData.database, GlobalData.state==GameState.Friendly?355:GlobalData.currentcompetition.user_team);
 		teamData.loadAllPlayers(GlobalData.database);
 
 		escena.FindElement("flag").tex = (Texture2D)flags.getFlag(int.Parse(teamData.flag));
@@ -68,7 +68,7 @@ public class  GUIControllerFinalsResults: BravinexGUIController {
 	public override void goBack(){
 
 		MusicSingleton.playMusic();
-		GlobalData.goToInterstital(GameScreen.MAIN_MENU, GameScreen.MAIN_MENU, "");
+		GlobalData.goToInterstital(GameScreen.MainMenu, GameScreen.MainMenu, "");
 
 	}
 	

@@ -126,12 +126,12 @@ public class GUIControllerLeagueResults : BravinexGUIController
 					GlobalData.currentcompetition.createYear(GlobalData.database, true, resultados);
 					GlobalData.currentcompetition.save(GlobalData.database);
 					GlobalData.currentcompetition.loadCompetitions(GlobalData.database);
-					scn.changeScreen(GameScreen.COMPETITION_SUMMARY);
+					scn.changeScreen(GameScreen.CompetitionGroups);
 				}
 			}
 			else
 			{
-				scn.changeScreen(GameScreen.GAME);
+				scn.changeScreen(GameScreen.CompetitionLeagues);
 			}
 		}
 		else if(element == "prev_group")
@@ -146,7 +146,7 @@ public class GUIControllerLeagueResults : BravinexGUIController
 	
 	public override void goBack()
 	{
-		scn.changeScreen(GameScreen.GAME);
+		scn.changeScreen(GameScreen.CompetitionLeagues);
 	}
 	
 

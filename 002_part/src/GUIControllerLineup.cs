@@ -262,7 +262,7 @@ public class GUIControllerLineup : BravinexGUIController {
 		for(int k = 1; k <= 11; k++){
 			setPlayerDataActive("player",string.Empty+k,true);
 			if(k == first_selected){
-				gui.FindElement("player"+k).type = GUIObjectType.CHECKBOX;
+				gui.FindElement("player"+k).type = GUIObjectType.Button;
 			}
 		}
 		for(int k = 0; k < team.substitutes.Length; k++){
@@ -274,7 +274,7 @@ public class GUIControllerLineup : BravinexGUIController {
 	}
 
 	public override void goBack() {
-		scn.changeScreen(GameScreen.MATCH_PREVIEW);
+		scn.changeScreen(GameScreen.MatchPreview);
 	}
 
 	private void RespotionBoletes() {

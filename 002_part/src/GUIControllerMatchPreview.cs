@@ -42,13 +42,13 @@ public class GUIControllerMatchPreview : BravinexGUIController
 	{
 		if(gameobj == "load")
 		{
-			if(GlobalData.state == GameState.FRIENDLY_PREVIEW_OFFLINE){
+			if(GlobalData.state == GameState.SpecialMatch){
 				gui_buttons.FindElement("options").visible = false;
 			}else{
 				gui_buttons.FindElement("options").visible = true;
 			}
 
-			if(GlobalData.state == GameState.MULTIPLAYER_PREVIEW){
+			if(GlobalData.state == GameState.Friendly){
 				gui_buttons.FindElement("difficulty_label").visible = true;
 				gui_buttons.FindElement("difficulty_label").setFullText(LocaleManager.getLiteral("difficulty")+": "+LocaleManager.getLiteral(GlobalData.Difficult.ToLower())+" (x"+(GlobalData.difficult_num+1)+")");
 			}else{
@@ -60,7 +60,7 @@ public class GUIControllerMatchPreview : BravinexGUIController
 			stars = (GlobalData.team2.level-50)/10+1;
 			gui.FindElement("team2_stars").array_num = stars;
 
-			int competition = GlobalData.state == GameState.CUP_READY ? GlobalData.currentcompetition.id : 0;
+			int competition = GlobalData.state == GameState.Competition ? GlobalData.currentcompetition.id : 0;
 			GlobalData.team1.loadPlayers(GlobalData.database,competition);
 			GlobalData.team2.loadPlayers(GlobalData.database,competition);
 
@@ -68,7 +68,7 @@ public class GUIControllerMatchPreview : BravinexGUIController
 
 			Tactic[] tactics = Tactic.loadTactics();
 
-			if(GlobalData.state == GameState.CUP_READY) {
+			if(GlobalData.state == GameState.Competition) {
 				if(GlobalData.team1.players[0].lineup == 0){
 					GlobalData.team1.orderPlayersTactic(GlobalData.database,GlobalData.currentcompetition.id,getTacticName(GlobalData.TacticTeam0));
 					GlobalData.team1.saveLineup(GlobalData.database);
@@ -118,7 +118,7 @@ public class GUIControllerMatchPreview : BravinexGUIController
 			if(element == "back"){
 				goBack();
 			}else if(element == "options"){
-				scn.changeScreen(GameScreen.OPTIONS_AUDIO);
+				scn.changeScreen(GameScreen.Options);
 			}else if(element == "next"){
 				if(player == 1) {
 					if(state1 == 0) {
@@ -136,30 +136,30 @@ public class GUIControllerMatchPreview : BravinexGUIController
 			}else if(element == "change1"){
 				current_team = 1;
 				if(state1 == 0) {
-					scn.changeScreen(GameScreen.TEAM_SELECT);
+					scn.changeScreen(GameScreen.SelectContinent);
 				} else {
-					scn.changeScreen(GameScreen.LINEUP_SELECT);
+					scn.changeScreen(GameScreen.Tactics);
 				}
 			}else if(element == "change2"){
 				current_team = 2;
 				if(state2 == 0) {
-					scn.changeScreen(GameScreen.TEAM_SELECT);
+					scn.changeScreen(GameScreen.SelectContinent);
 				} else {
-					scn.changeScreen(GameScreen.LINEUP_SELECT);
+					scn.changeScreen(GameScreen.Tactics);
 				}
 			}else if(element == "shirt1"){
 				current_team = 1;
 				if(state1 == 0) {
 					// res
 				} else {
-					scn.changeScreen(GameScreen.SHIRT_PATTERN_SELECT);
+					scn.changeScreen(GameScreen.Lineup);
 				}
 			}else if(element == "shirt2"){
 				current_team = 2;
 				if(state1 == 0) {
 					// res
 				} else {
-					scn.changeScreen(GameScreen.SHIRT_PATTERN_SELECT);
+					scn.changeScreen(GameScreen.Lineup);
 				}
 			}
 		}
@@ -179,24 +179,24 @@ public class GUIControllerMatchPreview : BravinexGUIController
 		if(nteam == 2){
 			if(GlobalData.player2_active){
 				gui_buttons.FindElement("shirt2").setTexture(2);
-				gui_buttons.FindElement("shirt2").player_button = CustomInputManager.PlayerType.PLAYER_2;
-				gui_buttons.FindElement("shirt2").joystick_button = CustomInputManager.ButtonType.LEFT_BUMPER;
+				gui_buttons.FindElement("shirt2").player_button = CustomInputManager.PlayerType.Player2;
+				gui_buttons.FindElement("shirt2").joystick_button = CustomInputManager.ButtonType.ButtonX;
 			}else{
 				gui_buttons.FindElement("shirt2").setTexture(2);
-				gui_buttons.FindElement("shirt2").player_button = CustomInputManager.PlayerType.PLAYER_1;
-				gui_buttons.FindElement("shirt2").joystick_button = CustomInputManager.ButtonType.LEFT_BUMPER;
+				gui_buttons.FindElement("shirt2").player_button = CustomInputManager.PlayerType.Player1;
+				gui_buttons.FindElement("shirt2").joystick_button = CustomInputManager.ButtonType.ButtonX;
 			}
 		}else{
 			gui_buttons.FindElement("shirt1").setTexture(1);
 			gui_buttons.FindElement("change1").setTexture(1);
 		}
 
-		if(GlobalData.state == GameState.MATCH_PREVIEW){
+		if(GlobalData.state == GameState.OnlineChallenge){
 			gui_buttons.FindElement("change"+nteam).visible = false;
 			gui_buttons.FindElement("change_label"+nteam).visible = false;
 			gui_buttons.FindElement("shirt_label"+nteam).visible = false;
 			gui_buttons.FindElement("shirt"+nteam).visible = false;
-		}else if(GlobalData.state == GameState.MULTIPLAYER_PREVIEW){
+		}else if(GlobalData.state == GameState.Friendly){
 			if(nteam == 1){
 				gui_buttons.FindElement("change"+nteam).visible = false;
 				gui_buttons.FindElement("change_label"+nteam).visible = false;
@@ -252,7 +252,7 @@ public class GUIControllerMatchPreview : BravinexGUIController
 			if(player2_ready || !GlobalData.player2_active) {
 				MusicSingleton.pauseMusic();
 				GUIControllerControlHelp.load_level = "full_nightStadiumLevel";
-				scn.changeScreen(GameScreen.LOAD_HELP);
+				scn.changeScreen(GameScreen.ControlHelp);
 			}
 		}
 	}
@@ -295,6 +295,6 @@ public class GUIControllerMatchPreview : BravinexGUIController
 	}
 
 	public override void goBack() {
-		scn.changeScreen(GameScreen.MENU_BACK);
+		scn.changeScreen(GameScreen.MainMenu);
 	}
 }

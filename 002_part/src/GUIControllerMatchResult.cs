@@ -72,7 +72,7 @@ public class GUIControllerMatchResult : BravinexGUIController
 			gui.FindElement("online_labels").visible = false;
 			
 			int id_comp = 0;
-			if (GlobalData.state == GameState.CALENDAR)
+			if (GlobalData.state == GameState.Competition)
 				id_comp = GlobalData.currentcompetition.id;
 			
 			BravinexGUI.GUIObject lbl1 = gui.FindElement("team1_goals");
@@ -125,7 +125,7 @@ public class GUIControllerMatchResult : BravinexGUIController
 			p1_anim = p2_anim = 0;
 			
 			// career?
-			if(GlobalData.state == GameState.CAREER)
+			if(GlobalData.state == GameState.Career)
 			{
 				
 				p1_anim = GlobalData.type_carrer == 1 ? 5 : 13;
@@ -168,7 +168,7 @@ public class GUIControllerMatchResult : BravinexGUIController
 
 			gui.Recalculate();
 			
-			AdsManager.showInterstitial();
+			mobileIntegration.showInterstitial();
 		}
 		else if (gameobj == "GUIPopupConfirm")
 		{
@@ -221,6 +221,6 @@ public class GUIControllerMatchResult : BravinexGUIController
 	
 	public override void goBack() 
 	{
-		scn.changeScreen(GameScreen.GAME_MENU);
+		scn.changeScreen(GlobalData.nextScene);
 	}
 }

@@ -84,7 +84,7 @@ public class GUIControllerOptions : BravinexGUIController
 			FillGUIFromState();
 			
 			// Gestión de los iconos
-			if(GlobalData.state == GameState.ONLINE)
+			if(GlobalData.state == GameState.CompetitionCreation)
 			{
 				if(GlobalData.currentcompetition.id_competition == 17)
 				{
@@ -127,7 +127,7 @@ public class GUIControllerOptions : BravinexGUIController
 				SaveState();
 				
 				// si el state es online debemos continuar a la siguiente pantalla ! :D
-				if(GlobalData.state == GameState.ONLINE)
+				if(GlobalData.state == GameState.CompetitionCreation)
 				{
 					GlobalData.currentcompetition.dificulty = diff_level;
 					GlobalData.currentcompetition.match_time = duration_mins;
@@ -141,8 +141,8 @@ public class GUIControllerOptions : BravinexGUIController
 					// cargamos las competiciones de nuevo para que me digan mi estado actual
 					GlobalData.currentcompetition.loadCompetitions(GlobalData.database);
 					
-					GlobalData.state = GameState.CALENDAR;
-					scn.changeScreen(GameScreen.PRE_LOADING) ;
+					GlobalData.state = GameState.Competition;
+					scn.changeScreen(GameScreen.CompetitionGroups) ;
 					GlobalData.dump();
 				}
 				else
@@ -263,30 +263,30 @@ public class GUIControllerOptions : BravinexGUIController
 	
 	public override void goBack() 
 	{
-		if(GlobalData.state == GameState.FRIENDLY)
+		if(GlobalData.state == GameState.Friendly)
 		{
-			scn.changeScreen(GameScreen.HOME);
+			scn.changeScreen(GameScreen.MatchPreview);
 		}
-		else if(GlobalData.state == GameState.CALENDAR)
+		else if(GlobalData.state == GameState.Competition)
 		{
-			scn.changeScreen(GameScreen.COMPETITIONS);
+			scn.changeScreen(GameScreen.CompetitionLeagues);
 		}
-		else if(GlobalData.state == GameState.SUPERCOPA)
+		else if(GlobalData.state == GameState.Friendly2)
 		{
 			// por ahora redireccionamos la supercopa a competiciones
-			scn.changeScreen(GameScreen.COMPETITIONS);
+			scn.changeScreen(GameScreen.CompetitionLeagues);
 		}
-		else if(GlobalData.state == GameState.MENU)
+		else if(GlobalData.state == GameState.Editor)
 		{
-			scn.changeScreen(GameScreen.COMPETITIONS);
+			scn.changeScreen(GameScreen.CompetitionLeagues);
 		}
-		else if(GlobalData.state == GameState.ONLINE)
+		else if(GlobalData.state == GameState.CompetitionCreation)
 		{
-			scn.changeScreen(GameScreen.ONLINE_MENU); // seleccion de servidor online
+			scn.changeScreen(GameScreen.SelectTeam); // seleccion de servidor online
 		}
 		else
 		{
-			scn.changeScreen(GameScreen.HOME);
+			scn.changeScreen(GameScreen.MatchPreview);
 		}
 		
 	}

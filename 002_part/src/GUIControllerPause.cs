@@ -136,7 +136,7 @@ public class GUIControllerPause : BravinexGUIController
 		
 		#endregion
 		
-		if(GlobalData.state != GameState.CAREER)
+		if(GlobalData.state != GameState.Career)
 		{
 			butStars.visible = false;
 			butStars.enabled = false;
@@ -165,7 +165,7 @@ public class GUIControllerPause : BravinexGUIController
 		// the restart button is only available on career
 		// REMEMBER : this is the PAUSE MENU
 		// not end game
-		if(GlobalData.state != GameState.CAREER)
+		if(GlobalData.state != GameState.Career)
 		{
 			restartLabel.visible = false;
 			restartButton.visible = false;
@@ -372,7 +372,7 @@ public class GUIControllerPause : BravinexGUIController
 
 		pauseGUI.default_button_selected = "butstats";
 		
-		if(GlobalData.state == GameState.CAREER)
+		if(GlobalData.state == GameState.Career)
 		{
 			SetView(VIEW.STARS);
 		}

@@ -36,25 +36,25 @@ public class GUIControllerSelectCompetitionType : BravinexGUIController {
 			// The id is kept as a string; the team screen later turns it back into a number with
 			// TryParse to query competition_teams.
 			GlobalData.competition = string.Empty+17;	
-			if(GlobalData.state == GameState.CAREER){				
+			if(GlobalData.state == GameState.CompetitionCreation){				
 				GlobalData.currentcompetition.id_competition = 17;	
 				// Rows[0] is read without a check, so a competitions row with this id must exist.
 				DataTable dt = GlobalData.database.ExecuteQuery("select * from competitions where id="+GlobalData.currentcompetition.id_competition+";");
 				Competition c = Competition.loadCompetition(dt.Rows[0]);
 				GlobalData.currentcompetition.name = LocaleManager.getLiteral(c.name);
 			}			
-			scn.changeScreen(GameScreen.TEAM_SELECT,0.2f,false);
+			scn.changeScreen(GameScreen.SelectTeam,0.2f,false);
 			
 		}else if(element == "roadbut"){
-			scn.changeScreen(GameScreen.DLC);
+			scn.changeScreen(GameScreen.SelectContinent);
 		}
 		
 	}
 	
 	public override void goBack(){
 		if(
-			GlobalData.state == GameState.CAREER){
-				scn.changeScreen(GameScreen.MULTIPLAYER1VS1);
+			GlobalData.state == GameState.CompetitionCreation){
+				scn.changeScreen(GameScreen.CreateCompetition);
 		}
 		
 	}

@@ -150,14 +150,14 @@ public class GUIControllerSelectContinent : BravinexGUIController {
 			// Stored as text, e.g. 20 becomes "20", which the team screen parses to list that
 			// competition's teams.
 			GlobalData.competition = string.Empty+current_continent;
-			if(GlobalData.state == GameState.CAREER){				
+			if(GlobalData.state == GameState.CompetitionCreation){				
 				GlobalData.currentcompetition.id_competition = current_continent;		
 				// Needs a competitions row for this id, because Rows[0] is read directly.
 				DataTable dt = GlobalData.database.ExecuteQuery("select * from competitions where id="+GlobalData.currentcompetition.id_competition+";");
 				Competition c = Competition.loadCompetition(dt.Rows[0]);
 				GlobalData.currentcompetition.name = LocaleManager.getLiteral(c.name);
 			}			
-			scn.changeScreen(GameScreen.TEAM_SELECT,0.2f,false);
+			scn.changeScreen(GameScreen.SelectTeam,0.2f,false);
 		}else if(element == "back"){
 			goBack();
 		}
@@ -166,14 +166,14 @@ public class GUIControllerSelectContinent : BravinexGUIController {
 	public override void goBack(){
 		// The back target depends on the mode: friendly returns to the match screen, career to
 		// competition select, online to the lobby, and anything else to mode select.
-		if(GlobalData.state == GameState.FRIENDLY_MATCH){
-			scn.changeScreen(GameScreen.MATCH);
-		}else if(GlobalData.state == GameState.CAREER){				
-			scn.changeScreen(GameScreen.COMPETITION_SELECT);
-		}else if(GlobalData.state == GameState.ONLINE){				
-			scn.changeScreen(GameScreen.LOBBY);
+		if(GlobalData.state == GameState.Friendly){
+			scn.changeScreen(GameScreen.MatchPreview);
+		}else if(GlobalData.state == GameState.CompetitionCreation){				
+			scn.changeScreen(GameScreen.CompetitionType);
+		}else if(GlobalData.state == GameState.OnlineChallenge){				
+			scn.changeScreen(GameScreen.OnlineRanking);
 		}else{		
-			scn.changeScreen(GameScreen.MODE_SELECT);
+			scn.changeScreen(GameScreen.MainMenu);
 		}	
 		
 	}

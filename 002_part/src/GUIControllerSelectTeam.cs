@@ -143,7 +143,7 @@ public class GUIControllerSelectTeam : BravinexGUIController
 				// The flag is cleared whenever a team is picked; saveTactic clears it too.
 				GUIControllerMatchPreview.myAutoLineupDone = false;			
 				Team t = team_sort [current];
-				if (GlobalData.state == GameState.FRIENDLY_MATCH) {
+				if (GlobalData.state == GameState.Friendly) {
 					// current_team tells which side of a friendly is being chosen. Side 1 also
 					// restores the last tactic saved by the tactic screen, 433 by default; side 2
 					// uses the team's own tactic.
@@ -157,22 +157,22 @@ public class GUIControllerSelectTeam : BravinexGUIController
 						GlobalData.team2 = t;
 						GlobalData.TacticTeam1 = "newTactics/" + GlobalData.team2.tactic;
 					}
-					scn.changeScreen (GameScreen.MATCH);
-				} else if (GlobalData.state == GameState.CAREER) {
+					scn.changeScreen (GameScreen.MatchPreview);
+				} else if (GlobalData.state == GameState.CompetitionCreation) {
 					GlobalData.currentcompetition.user_team = t.id;
-					scn.changeScreen (GameScreen.CAREER);
-				} else if (GlobalData.state == GameState.ONLINE) {
+					scn.changeScreen (GameScreen.Options);
+				} else if (GlobalData.state == GameState.OnlineChallenge) {
 					// The first online pick, made while no challenge team is saved, becomes the
 					// challenge team and returns to the lobby. Later picks set the opponent and
 					// start a match.
 					if (PlayerPrefs.GetInt ("online_challenge_team", 0) == 0) {
 						PlayerPrefs.SetInt ("online_challenge_team", t.id);
-						scn.changeScreen (GameScreen.LOBBY);
+						scn.changeScreen (GameScreen.OnlineRanking);
 					} else {	
 						PlayerPrefs.SetInt ("friendly_team2", t.id);
 						GlobalData.team2 = t;
 						GlobalData.TacticTeam1 = "newTactics/" + GlobalData.team2.tactic;
-						scn.changeScreen (GameScreen.MATCH);
+						scn.changeScreen (GameScreen.MatchPreview);
 					}
 						
 				}
@@ -348,12 +348,12 @@ public class GUIControllerSelectTeam : BravinexGUIController
 			GameObject.Destroy (players [i].gameObject);			
 		}
 		deleted = true;
-		if (GlobalData.state == GameState.CAREER) {
+		if (GlobalData.state == GameState.CompetitionCreation) {
 			// Career with competition 17 returns to competition select; every other case goes to
 			// the DLC screen.
-			scn.changeScreen (GlobalData.currentcompetition.id_competition==17?GameScreen.COMPETITION_SELECT:GameScreen.DLC);
+			scn.changeScreen (GlobalData.currentcompetition.id_competition==17?GameScreen.CompetitionType:GameScreen.SelectContinent);
 		} else {
-			scn.changeScreen (GameScreen.DLC);
+			scn.changeScreen (GameScreen.SelectContinent);
 		}
 	}
 }

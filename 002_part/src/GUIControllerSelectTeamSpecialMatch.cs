@@ -52,7 +52,7 @@ public class GUIControllerSelectTeamSpecialMatch : BravinexGUIController
 		} else if(element == "select1"){
 			GlobalData.setDifficult(0);
 			GlobalData.DurationMinutes = 3;
-			scn.changeScreen(GameScreen.MATCH);
+			scn.changeScreen(GameScreen.MatchPreview);
 		} else if(element == "select2"){		
 			// Swapping makes the second team team1 before the match; everything else matches
 			// select1.
@@ -61,7 +61,7 @@ public class GUIControllerSelectTeamSpecialMatch : BravinexGUIController
 			GlobalData.team2 = t;
 			GlobalData.setDifficult(0);
 			GlobalData.DurationMinutes = 3;
-			scn.changeScreen(GameScreen.MATCH);
+			scn.changeScreen(GameScreen.MatchPreview);
 		}
 	}
 

@@ -90,14 +90,14 @@ public class GUIControllerTactic : BravinexGUIController {
 				tactic_path = GlobalData.TacticTeam0;
 				gui_buttons.FindElement("next").setTexture(1);
 				gui_buttons.FindElement("back").setTexture(1);
-				gui_buttons.FindElement("next").player_button = CustomInputManager.PlayerType.PLAYER1;
-				gui_buttons.FindElement("back").player_button = CustomInputManager.PlayerType.PLAYER1;
+				gui_buttons.FindElement("next").player_button = CustomInputManager.PlayerType.Player1;
+				gui_buttons.FindElement("back").player_button = CustomInputManager.PlayerType.Player1;
 				tactic_path = GlobalData.TacticTeam0;
 			}else if(GUIControllerMatchPreview.current_team == 2){
 				gui_buttons.FindElement("next").setTexture(2);
 				gui_buttons.FindElement("back").setTexture(2);
-				gui_buttons.FindElement("next").player_button = CustomInputManager.PlayerType.PLAYER2;
-				gui_buttons.FindElement("back").player_button = CustomInputManager.PlayerType.PLAYER2;
+				gui_buttons.FindElement("next").player_button = CustomInputManager.PlayerType.Player2;
+				gui_buttons.FindElement("back").player_button = CustomInputManager.PlayerType.Player2;
 				tactic_path = GlobalData.TacticTeam1;
 			}
 			// Paths have the form newTactics/<name>, so parts[1] is the name; this needs a path
@@ -157,7 +157,7 @@ public class GUIControllerTactic : BravinexGUIController {
 	}
 	
 	public override void goBack(){
-		scn.changeScreen(GameScreen.MATCH);
+		scn.changeScreen(GameScreen.MatchPreview);
 	}
 	
 	/// <summary>

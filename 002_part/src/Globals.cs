@@ -778,7 +778,7 @@ public class Globals : MonoBehaviour
 			GlobalData.team2.successfullPasses+=GlobalData.team2.players[x].assists;
 		}
 
-		if(GlobalData.state == GameState.GAME_CAREER)
+		if(GlobalData.state == GameState.Career)
 		{
 			GlobalData.team1.goals += CareerConfig.goals_offset_1;
 			GlobalData.team2.goals += CareerConfig.goals_offset_2;
@@ -1021,7 +1021,7 @@ public class Globals : MonoBehaviour
 			GlobalData.goals_1 = Globals.getLocalGoals();
 			GlobalData.goals_2 = Globals.getVisitorGoals();
 
-			if(GlobalData.state == GameState.GAME_CAREER)
+			if(GlobalData.state == GameState.Career)
 			{
 				GlobalData.goals_1 += CareerConfig.goals_offset_1;
 				GlobalData.goals_2 += CareerConfig.goals_offset_2;
@@ -1141,7 +1141,7 @@ public class Globals : MonoBehaviour
 				bAdVisible = true;
 
 				//Is career && our condition is no foul and we are visitors we will fail
-				if(GlobalData.state == GameState.GAME_CAREER && CareerConfig.career_success_condition == CareerSuccessConditions.CONDITION_NO_FOUL_VISITOR && Globals.getVisitorGoals() > 0){
+				if(GlobalData.state == GameState.Career && CareerConfig.career_success_condition == CareerSuccessConditions.NoGoalsAgainst && Globals.getVisitorGoals() > 0){
 					career_fail_timer = Time.realtimeSinceStartup;
 				}
 
@@ -1174,7 +1174,7 @@ public class Globals : MonoBehaviour
 				GlobalData.halftimeState = true;
 				timeEndGame = Time.realtimeSinceStartup;
 
-				AdsManager.showBanner(true);
+				mobileIntegration.showAd();
 				lastTimeAd = Time.time;
 				bAdVisible = true;
 
@@ -1191,7 +1191,7 @@ public class Globals : MonoBehaviour
 				startLastGoal(2, Globals.getIDTeamLastEvent());
 
 				//Is career && our condition is no foul and we are local with our own player
-				if(GlobalData.state == GameState.GAME_CAREER && CareerConfig.career_success_condition ==  CareerSuccessConditions.CONDITION_NO_FOUL_LOCAL)
+				if(GlobalData.state == GameState.Career && CareerConfig.career_success_condition ==  CareerSuccessConditions.NoCards)
 				{
 					updateStatsVars();
 
@@ -1206,7 +1206,7 @@ public class Globals : MonoBehaviour
 				startLastGoal(1, Globals.getIDTeamLastEvent());
 
 				//Is career && our condition is no foul and we are local with our own player
-				if(GlobalData.state == GameState.GAME_CAREER && CareerConfig.career_success_condition ==  CareerSuccessConditions.CONDITION_NO_FOUL_LOCAL)
+				if(GlobalData.state == GameState.Career && CareerConfig.career_success_condition ==  CareerSuccessConditions.NoCards)
 				{
 					updateStatsVars();
 					
@@ -1316,15 +1316,15 @@ public class Globals : MonoBehaviour
 	void closeGame (bool finished_ok)
 	{
 
-		MyUnitySingleton.playMusic ();
+		MusicSingleton.playMusic ();
 		closeGameLibrary ();
 
 		if(finished_ok)
 			GlobalData.EndMatch();
 		else
 		{
-			GlobalData.state = GameState.GAME_ACHIEVEMENTS;
-			GlobalData.goToInterstital(GameScreen.GAME, GameScreen.GAME, "");
+			GlobalData.state = GameState.Main;
+			GlobalData.goToInterstital(GameScreen.MainMenu, GameScreen.MainMenu, "");
 		}
 
 	}
@@ -1390,7 +1390,7 @@ public class Globals : MonoBehaviour
 
 		goal.transform.renderer.enabled = false;
 
-		MyUnitySingleton.pauseMusic ();
+		MusicSingleton.pauseMusic ();
 
 		Application.targetFrameRate = 60;
 
@@ -1647,7 +1647,7 @@ public class Globals : MonoBehaviour
 			Globals.setSecondPart ();
 			Globals.setMatchTime (30 * 2);
 			Globals.positionEvent (1, 0, 500, 80);
-		} else if (GlobalData.state == GameState.GAME_CAREER) {
+		} else if (GlobalData.state == GameState.Career) {
 			foreach (int playerRed in CareerConfig.redcarded_players) {
 				Globals.setRedCard (0, playerRed);
 			}
@@ -1843,7 +1843,7 @@ public class Globals : MonoBehaviour
 		updateGoals ();
 
 
-		AdsManager.showBanner (true);
+		mobileIntegration.showAd ();
 	}
 
 	void Update () {

@@ -27,8 +27,8 @@ public class GuiControllerPenalties : MonoBehaviour
 		Team t2 = GlobalData.team2;
 		// Names and flags are set only when team 1's flag exists in the FlagsManager.
 		if (flags.getFlag(int.Parse(t1.flag)) != null) {
-			guiPen.FindElement ("team1").tex = flags.getFlag (int.Parse(t1.flag));
-			guiPen.FindElement ("team2").tex = flags.getFlag (int.Parse(t2.flag));
+			guiPen.FindElement ("team1").tex = (Texture2D)flags.getFlag (int.Parse(t1.flag));
+			guiPen.FindElement ("team2").tex = (Texture2D)flags.getFlag (int.Parse(t2.flag));
 			guiPen.FindElement ("team1").text = t1.siglas_name;
 			guiPen.FindElement ("team2").text = t2.siglas_name;
 		}

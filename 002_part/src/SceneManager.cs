@@ -59,7 +59,7 @@ public class SceneManager : MonoBehaviour {
 			GlobalData.team2_special_match = 315;
 			GlobalData.coins_award_special_match = 0;
 			
-			GlobalData.state = GameState.mode_select;
+			GlobalData.state = GameState.SpecialMatch;
 			GlobalData.local_team = 1;
 		}
 	}
@@ -141,11 +141,11 @@ public class SceneManager : MonoBehaviour {
 				{
 					screens[i].gameObject.SetActive(true);
 
-					if(current_screen == GameScreen.MultiMenu && last_screen != GameScreen.FriendlyBallet
-					   && last_screen != GameScreen.Configuration
-					   && last_screen != GameScreen.Crafting
-					   && last_screen != GameScreen.PlayerBallet
-					   && last_screen != GameScreen.Purchases)
+					if(current_screen == GameScreen.MatchPreview && last_screen != GameScreen.SelectTeam
+					   && last_screen != GameScreen.Options
+					   && last_screen != GameScreen.Tactics
+					   && last_screen != GameScreen.Lineup
+					   && last_screen != GameScreen.SelectContinent)
 					{
 						screens[i].gui_controller.OnClickListener("reset", string.Empty, 0,0);
 					}
