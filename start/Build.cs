@@ -12,6 +12,7 @@ public static class Build
 	const int SlotHeight = 30;
 	const int Columns = 6;
 	static int slot;
+	static readonly Dictionary<GUIObject, int> rowsOf = new Dictionary<GUIObject, int>();
 
 	public static GameObject Object(string name, GameObject parent = null)
 	{
@@ -55,7 +56,8 @@ public static class Build
 		return p;
 	}
 
-	// Starts the layout of a new screen: its elements take the slots from the top left again.
+	// Starts the layout of a new screen: the elements of its GUIs take the slots from the top left
+	// again, in the order the GUIs are made.
 	public static void NewScreen()
 	{
 		slot = 0;
@@ -69,6 +71,13 @@ public static class Build
 		gui.screen_type = type;
 		gui.use_joystick_navigation = false;
 		gui.scene_objects = new List<GUIObject>(elements);
+		foreach (GUIObject e in elements)
+		{
+			int rows;
+			e.offx = (slot % Columns) * SlotWidth;
+			e.offy = (slot / Columns) * SlotHeight;
+			slot += rowsOf.TryGetValue(e, out rows) ? 1 + Columns * (rows - 1) : 1;
+		}
 		return gui;
 	}
 
@@ -87,9 +96,6 @@ public static class Build
 		e.array_data = new List<BravinexGUI.GUIObjectData>();
 		e.array_cols = 1;
 		e.moving = false;
-		int s = slot++;
-		e.offx = (s % Columns) * SlotWidth;
-		e.offy = (s / Columns) * SlotHeight;
 		e.width = SlotWidth - 10;
 		e.height = SlotHeight - 4;
 		return e;
@@ -132,7 +138,7 @@ public static class Build
 	{
 		GUIObject e = Element(name, type, null);
 		e.array_offy = SlotHeight;
-		slot += Columns * (rows - 1);
+		rowsOf[e] = rows;
 		return e;
 	}
 

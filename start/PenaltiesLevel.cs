@@ -31,7 +31,6 @@ public static partial class Levels
 		Build.Add<TouchShootTutorial>("TouchShootTutorial");
 
 		GameObject ball = Build.Object("CompleteBall");
-		ball.transform.position = PenaltySpot;
 		ballPhysics physics = ball.AddComponent<ballPhysics>();
 		physics.arrow = Build.WithRenderer("arrow", ball);
 		// ballPhysics' own radius; the keeper's trigger reacts to the object named "ball".
@@ -41,7 +40,6 @@ public static partial class Levels
 		Build.Object("tutorial_goal_2");
 
 		GameObject keeper = Build.Object("gkLocal");
-		keeper.transform.position = KeeperLine;
 		keeper.AddComponent<Animator>();
 		GateKeeperAI ai = keeper.AddComponent<GateKeeperAI>();
 		ai.animation = keeper.AddComponent<AnimationController>();
@@ -55,6 +53,9 @@ public static partial class Levels
 		reach.size = new Vector3(20f, 55f, 32f);
 		reach.center = new Vector3(0f, 27.5f, 0f);
 		reach.gameObject.AddComponent<collision>();
+		// Placed once their children are built, which then stand where they do.
+		ball.transform.position = PenaltySpot;
+		keeper.transform.position = KeeperLine;
 
 		GameObject goal = Build.WithRenderer("goal");
 		goal.AddComponent<Animation>();

@@ -15,6 +15,7 @@ public class Shell
 	const int MaxSettleFrames = 150;
 
 	readonly TextWriter output;
+	int framesSinceLoad;
 	public string Level { get; private set; }
 	public bool Ended { get; private set; }
 
@@ -23,6 +24,7 @@ public class Shell
 		this.output = output;
 		EngineRuntime.Reset();
 		LoadLevel(Levels.First);
+		Settle();
 	}
 
 	public void Run(TextReader input)
@@ -80,6 +82,7 @@ public class Shell
 			return;
 		}
 		EngineRuntime.RunFrame();
+		framesSinceLoad++;
 		string next = EngineRuntime.TakePendingLevel();
 		if (next != null)
 		{
@@ -94,6 +97,7 @@ public class Shell
 	void LoadLevel(string name)
 	{
 		Level = name;
+		framesSinceLoad = 0;
 		EngineRuntime.BeginLevel(name);
 		Levels.Load(name);
 		EngineRuntime.EndLevel();
@@ -118,8 +122,12 @@ public class Shell
 		}
 	}
 
-	static bool Busy()
+	bool Busy()
 	{
+		if (framesSinceLoad < 2)
+		{
+			return true;
+		}
 		foreach (SceneManager scn in UnityEngine.Object.FindObjectsOfType(typeof(SceneManager)))
 		{
 			if (Field<float>(scn, "time_start") > 0f || Field<bool>(scn, "transition_active"))
@@ -205,7 +213,8 @@ public class Shell
 		Settle();
 	}
 
-	// A touch on the element's rect centre for one frame, lifted the next.
+	// A touch on the element's rect centre for one frame, lifted the next (Unity reports the
+	// lifted touch as Ended for one frame).
 	public void Click(string target)
 	{
 		int index = -1;
@@ -231,7 +240,20 @@ public class Shell
 			x += (index % element.array_cols) * element.array_offx * BravinexGUI.xp;
 			y += (index / element.array_cols) * element.array_offy * BravinexGUI.yp;
 		}
-		EngineRuntime.SetTouches(Finger(Point(x, y), Vector2.zero, TouchPhase.Began));
+		if (index >= 0)
+		{
+			// The items of an array share one element's touch state, so an item is clicked
+			// with the mouse, which GUI.Button reads for the item under it.
+			EngineRuntime.SetMouse(Point(x, y), true, true, false);
+			Frame();
+			EngineRuntime.SetMouse(Point(x, y), false, false, true);
+		}
+		else
+		{
+			EngineRuntime.SetTouches(Finger(Point(x, y), Vector2.zero, TouchPhase.Began));
+			Frame();
+			EngineRuntime.SetTouches(Finger(Point(x, y), Vector2.zero, TouchPhase.Ended));
+		}
 		Frame();
 		EngineRuntime.ClearInput();
 		Settle();
@@ -260,7 +282,8 @@ public class Shell
 					continue;
 				}
 				string text = Field<string>(element, "text_locale");
-				output.WriteLine(gui.name + "/" + element.name + " [" + element.type + "] \"" + text + "\"" + (element.enabled ? string.Empty : " (off)"));
+				string count = element.type == BravinexGUI.GUIObjectType.Array ? " x" + element.array_num : string.Empty;
+				output.WriteLine(gui.name + "/" + element.name + " [" + element.type + "] \"" + text + "\"" + count + (element.enabled ? string.Empty : " (off)"));
 				if (element.isArray && element.array_data != null)
 				{
 					for (int i = 0; i < element.array_data.Count; i++)

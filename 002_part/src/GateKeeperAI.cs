@@ -231,6 +231,10 @@ public class GateKeeperAI : MonoBehaviour {
 		else{
 			arrow.transform.renderer.enabled = false;
 		}
+
+		if (GlobalData.pauseState) {
+			return;
+		}
 		
 		if (GlobalData.penaltyShoot == false){
 			blocketTime = 0;

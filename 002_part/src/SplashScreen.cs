@@ -107,5 +107,6 @@ public class SplashScreen : MonoBehaviour {
 		else if(state >0)
 		{
 		}
+		GUI.Label(rectuplay, loading_label, gui);
 	}
 }

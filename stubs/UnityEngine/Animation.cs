@@ -46,7 +46,12 @@ namespace UnityEngine
 			}
 		}
 
-		public bool Play() => clip != null && Play(clip.name);
+		public bool Play()
+		{
+			if (clip == null) return false;
+			if (!states.ContainsKey(clip.name)) AddClip(clip, clip.name);
+			return Play(clip.name);
+		}
 
 		// Stops the other clips; a clip that is already playing goes on.
 		public bool Play(string stateName)
@@ -86,9 +91,8 @@ namespace UnityEngine
 			{
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;
-				WrapMode mode = s.wrapMode == WrapMode.Default ? (clip != null && clip.name == s.name ? clip.wrapMode : WrapMode.Default) : s.wrapMode;
-				if (s.time < s.length || mode == WrapMode.Loop || mode == WrapMode.PingPong) continue;
-				if (mode == WrapMode.ClampForever) s.time = s.length;
+				if (s.time < s.length || s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong) continue;
+				if (s.wrapMode == WrapMode.ClampForever) s.time = s.length;
 				else { s.enabled = false; s.time = 0f; }
 			}
 		}

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, Android }
 
 	public static class Application
 	{

@@ -17,19 +17,18 @@ namespace UnityEngine
 
 	public static class EngineRuntime
 	{
-		public const float FrameSeconds = 1f / 30f;
+		const float FrameSeconds = 1f / 30f;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static HashSet<long> touchingPairs = new HashSet<long>();
-		static readonly Dictionary<Object, int> ids = new Dictionary<Object, int>(ReferenceEqualityComparer.Instance);
 		static bool building;
 		static string pendingLevel;
 
 		internal static int frameCount;
-		internal static double realTime, gameTime, levelStartTime;
+		internal static double realTime, gameTime;
 		internal static float deltaTime, timeScale = 1f;
 		internal static string loadedLevelName = "";
 		internal static int loadedLevel = -1;
@@ -55,12 +54,11 @@ namespace UnityEngine
 			coroutines.Clear();
 			destroyQueue.Clear();
 			touchingPairs.Clear();
-			ids.Clear();
 			building = false;
 			pendingLevel = null;
 			QuitRequested = false;
 			frameCount = 0;
-			realTime = gameTime = levelStartTime = 0;
+			realTime = gameTime = 0;
 			deltaTime = 0f;
 			timeScale = 1f;
 			loadedLevelName = "";
@@ -68,6 +66,7 @@ namespace UnityEngine
 			Random.Reseed();
 			axes.Clear();
 			ClearInput();
+			mousePosition = Vector3.zero;
 			keysUp.Clear();
 			keysLastFrame.Clear();
 			LastGUI = new List<GUIRecord>();
@@ -78,7 +77,6 @@ namespace UnityEngine
 		{
 			loadedLevelName = name;
 			loadedLevel++;
-			levelStartTime = gameTime;
 			Resources.ForgetProvided();
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
@@ -195,12 +193,6 @@ namespace UnityEngine
 		internal static void RequestLevel(string name) { pendingLevel = name; }
 		internal static List<GameObject> LiveObjects() => objects;
 		internal static void Register(GameObject go) { objects.Add(go); }
-
-		static int Id(Object o)
-		{
-			if (!ids.TryGetValue(o, out int id)) ids[o] = id = ids.Count + 1;
-			return id;
-		}
 
 		internal static List<GameObject> Subtree(GameObject root)
 		{
@@ -407,25 +399,24 @@ namespace UnityEngine
 
 		static void CheckTriggers(GameObject[] snapshot)
 		{
-			List<Collider> colliders = new List<Collider>();
+			List<Collider.Shape> shapes = new List<Collider.Shape>();
 			foreach (GameObject go in snapshot)
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (Component c in go.components)
-						if (c is Collider col && col.enabled) colliders.Add(col);
+						if (c is Collider col && col.enabled) shapes.Add(col.WorldShape());
 			HashSet<long> touching = new HashSet<long>();
-			for (int i = 0; i < colliders.Count; i++)
+			for (int i = 0; i < shapes.Count; i++)
 			{
-				for (int j = i + 1; j < colliders.Count; j++)
+				for (int j = i + 1; j < shapes.Count; j++)
 				{
-					Collider a = colliders[i], b = colliders[j];
-					if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject) continue;
-					if (a.destroyed || b.destroyed || !Collider.Overlap(a, b)) continue;
-					int ia = Id(a), ib = Id(b);
-					long key = ia < ib ? ((long)ia << 32) | (uint)ib : ((long)ib << 32) | (uint)ia;
+					Collider.Shape a = shapes[i], b = shapes[j];
+					if ((!a.collider.isTrigger && !b.collider.isTrigger) || a.collider.gameObject == b.collider.gameObject) continue;
+					if (a.collider.destroyed || b.collider.destroyed || !Collider.Shape.Overlap(a, b)) continue;
+					long key = a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
 					touching.Add(key);
 					if (touchingPairs.Contains(key)) continue;
-					SendTrigger(a, b);
-					SendTrigger(b, a);
+					SendTrigger(a.collider, b.collider);
+					SendTrigger(b.collider, a.collider);
 				}
 			}
 			touchingPairs = touching;

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-	public enum EventType { MouseDown, MouseUp, Repaint, Layout, Used }
+	public enum EventType { Repaint, Used }
 
 	public class Event
 	{

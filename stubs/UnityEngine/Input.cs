@@ -23,7 +23,6 @@ namespace UnityEngine
 		public Vector2 position { get; }
 		public Vector2 deltaPosition { get; }
 		public TouchPhase phase { get; }
-		public int tapCount => 1;
 	}
 
 	public static class Input
@@ -31,7 +30,6 @@ namespace UnityEngine
 		public static int touchCount => EngineRuntime.touches.Length;
 		public static Touch[] touches => (Touch[])EngineRuntime.touches.Clone();
 		public static Touch GetTouch(int index) => EngineRuntime.touches[index];
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 acceleration => Vector3.zero;
 
 		public static Vector3 mousePosition => EngineRuntime.mousePosition;

@@ -102,10 +102,7 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool isPrefab;
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform { get; private set; }
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -114,11 +111,6 @@ namespace UnityEngine
 			transform.gameObject = this;
 			components.Add(transform);
 			EngineRuntime.Register(this);
-		}
-
-		public GameObject(string name, params Type[] types) : this(name)
-		{
-			foreach (Type t in types) AddComponent(t);
 		}
 
 		public GameObject gameObject => this;
@@ -168,23 +160,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> found = new List<T>();
-			foreach (Component c in components)
-				if (c is T t) found.Add(t);
-			return found.ToArray();
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			foreach (GameObject go in EngineRuntime.Subtree(this))
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is T t) return t;
-			return default(T);
-		}
-
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -197,27 +172,11 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> found = new List<Component>();
-			foreach (GameObject go in EngineRuntime.Subtree(this))
-				if (includeInactive || go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (type.IsInstanceOfType(c)) found.Add(c);
-			Array result = Array.CreateInstance(type, found.Count);
-			for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
-			return (Component[])result;
-		}
-
 		public Renderer renderer => GetComponent<Renderer>();
 		public Camera camera => GetComponent<Camera>();
 		public Animation animation => GetComponent<Animation>();
 		public AudioSource audio => GetComponent<AudioSource>();
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
-
-		public bool CompareTag(string t) => tag == t;
 
 		// Calls the method on every script of this object that has it (with the value if it takes one).
 		public void SendMessage(string methodName) => SendMessage(methodName, null);
@@ -228,17 +187,18 @@ namespace UnityEngine
 				if (c is MonoBehaviour b && !b.destroyed) Messages.Send(b, methodName, value);
 		}
 
-		// An active object by name, or by path "a/b/c" from a root object.
+		// An active object by name, or by path "a/b/c" (from a root object when it starts with "/").
 		public static GameObject Find(string name)
 		{
 			if (name.Contains("/"))
 			{
+				bool fromRoot = name.StartsWith("/");
 				string path = name.TrimStart('/');
 				int slash = path.IndexOf('/');
-				string rootName = slash < 0 ? path : path.Substring(0, slash);
+				string first = slash < 0 ? path : path.Substring(0, slash);
 				foreach (GameObject go in EngineRuntime.LiveObjects())
 				{
-					if (go.transform.parent != null || go.name != rootName) continue;
+					if (go.name != first || (fromRoot && go.transform.parent != null)) continue;
 					Transform t = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
@@ -262,8 +222,6 @@ namespace UnityEngine
 			GameObject[] all = FindGameObjectsWithTag(tag);
 			return all.Length > 0 ? all[0] : null;
 		}
-
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 	}
 
 	public class Component : Object
@@ -284,12 +242,8 @@ namespace UnityEngine
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public Component GetComponent(string type) => gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public Component[] GetComponentsInChildren(Type type) => gameObject.GetComponentsInChildren(type);
-		public bool CompareTag(string t) => gameObject.tag == t;
 		public void SendMessage(string methodName) => gameObject.SendMessage(methodName, null);
 		public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
 
@@ -345,9 +299,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 
 	// A script method found by name, with or without its one argument.
@@ -436,7 +387,6 @@ namespace UnityEngine
 			{
 				GameObject dst = new GameObject(src == original ? src.name + "(Clone)" : src.name);
 				dst.tag = src.tag;
-				dst.layer = src.layer;
 				dst.selfActive = src.selfActive;
 				Transform st = src.transform, dt = dst.transform;
 				if (src != original) dt.SetParentRaw((Transform)map[st.parent]);

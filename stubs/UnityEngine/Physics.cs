@@ -5,27 +5,45 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
+		// Tells the pairs of colliders apart from one frame to the next.
+		static int lastId;
+		internal int id = ++lastId;
+
+		internal override void AfterClone() { id = ++lastId; }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
-		// Sphere against sphere by distance; otherwise the boxes (a sphere as its bounding box) must meet.
-		internal static bool Overlap(Collider a, Collider b)
+		// Where the collider is this frame: a sphere (centre, radius) or an axis-aligned box.
+		internal class Shape
 		{
-			if (a is SphereCollider sa && b is SphereCollider sb)
+			public Collider collider;
+			public int id;
+			public bool sphere;
+			public Vector3 center;
+			public float radius;
+			public Bounds box;
+
+			// Sphere against sphere by distance, sphere against box by the box's nearest point, boxes by their extents.
+			public static bool Overlap(Shape a, Shape b)
 			{
-				float r = sa.WorldRadius + sb.WorldRadius;
-				return (sa.WorldCenter - sb.WorldCenter).sqrMagnitude <= r * r;
+				if (a.sphere && b.sphere)
+				{
+					float r = a.radius + b.radius;
+					return (a.center - b.center).sqrMagnitude <= r * r;
+				}
+				if (a.sphere) return SphereMeetsBox(a, b.box);
+				if (b.sphere) return SphereMeetsBox(b, a.box);
+				return a.box.Intersects(b.box);
 			}
-			if (a is SphereCollider s1) return SphereMeetsBox(s1, b.bounds);
-			if (b is SphereCollider s2) return SphereMeetsBox(s2, a.bounds);
-			return a.bounds.Intersects(b.bounds);
+
+			static bool SphereMeetsBox(Shape s, Bounds box)
+			{
+				Vector3 c = s.center, min = box.min, max = box.max;
+				Vector3 p = new Vector3(Mathf.Clamp(c.x, min.x, max.x), Mathf.Clamp(c.y, min.y, max.y), Mathf.Clamp(c.z, min.z, max.z));
+				return (p - c).sqrMagnitude <= s.radius * s.radius;
+			}
 		}
 
-		static bool SphereMeetsBox(SphereCollider s, Bounds box)
-		{
-			Vector3 c = s.WorldCenter, min = box.min, max = box.max;
-			Vector3 p = new Vector3(Mathf.Clamp(c.x, min.x, max.x), Mathf.Clamp(c.y, min.y, max.y), Mathf.Clamp(c.z, min.z, max.z));
-			return (p - c).sqrMagnitude <= s.WorldRadius * s.WorldRadius;
-		}
+		internal virtual Shape WorldShape() => new Shape { collider = this, id = id, box = bounds };
 	}
 
 	public class SphereCollider : Collider
@@ -33,8 +51,7 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public Vector3 center = Vector3.zero;
 
-		internal Vector3 WorldCenter => transform.TransformPoint(center);
-		internal float WorldRadius
+		float WorldRadius
 		{
 			get
 			{
@@ -43,7 +60,10 @@ namespace UnityEngine
 			}
 		}
 
-		public override Bounds bounds => new Bounds(WorldCenter, Vector3.one * (2f * WorldRadius));
+		public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * (2f * WorldRadius));
+
+		internal override Shape WorldShape() =>
+			new Shape { collider = this, id = id, sphere = true, center = transform.TransformPoint(center), radius = WorldRadius };
 	}
 
 	public class BoxCollider : Collider

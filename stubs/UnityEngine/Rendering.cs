@@ -47,8 +47,6 @@ namespace UnityEngine
 		public Texture GetTexture(string property) => properties.TryGetValue(property, out object v) ? v as Texture : null;
 		public void SetColor(string property, Color c) => properties[property] = c;
 		public Color GetColor(string property) => properties.TryGetValue(property, out object v) && v is Color c ? c : Color.white;
-		public void SetFloat(string property, float f) => properties[property] = f;
-		public float GetFloat(string property) => properties.TryGetValue(property, out object v) && v is float f ? f : 0f;
 		internal override Object CloneAsset() => new Material(this) { name = name + "(Clone)" };
 	}
 
@@ -110,17 +108,59 @@ namespace UnityEngine
 				for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.black);
 		}
 
-		// Reads only the size of a PNG (from its header); the pixels become white. False for other data.
+		// Reads an 8-bit RGB or RGBA PNG (as EncodeToPNG writes them); false for any other data.
 		public bool LoadImage(byte[] data)
 		{
-			if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != (byte)'P') return false;
-			int nw = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-			int nh = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-			if (nw <= 0 || nh <= 0 || (long)nw * nh > 16 * 1024 * 1024) return false;
+			if (data == null || data.Length < 33 || data[0] != 0x89 || data[1] != (byte)'P') return false;
+			int nw = 0, nh = 0, channels = 0;
+			MemoryStream idat = new MemoryStream();
+			for (int pos = 8; pos + 8 <= data.Length;)
+			{
+				int len = (data[pos] << 24) | (data[pos + 1] << 16) | (data[pos + 2] << 8) | data[pos + 3];
+				string type = System.Text.Encoding.ASCII.GetString(data, pos + 4, 4);
+				int body = pos + 8;
+				if (len < 0 || body + len > data.Length) return false;
+				if (type == "IHDR")
+				{
+					nw = (data[body] << 24) | (data[body + 1] << 16) | (data[body + 2] << 8) | data[body + 3];
+					nh = (data[body + 4] << 24) | (data[body + 5] << 16) | (data[body + 6] << 8) | data[body + 7];
+					channels = data[body + 9] == 6 ? 4 : data[body + 9] == 2 ? 3 : 0;
+					if (data[body + 8] != 8 || data[body + 12] != 0) channels = 0;
+				}
+				else if (type == "IDAT") idat.Write(data, body, len);
+				pos = body + len + 4;
+			}
+			if (channels == 0 || nw <= 0 || nh <= 0 || (long)nw * nh > 16 * 1024 * 1024) return false;
+			int stride = nw * channels;
+			byte[] raw = new byte[nh * (stride + 1)];
+			try
+			{
+				idat.Position = 0;
+				using (ZLibStream z = new ZLibStream(idat, CompressionMode.Decompress)) z.ReadExactly(raw);
+			}
+			catch (Exception) { return false; }
+			byte[] prev = new byte[stride], row = new byte[stride];
+			Color[] result = new Color[nw * nh];
+			for (int y = 0; y < nh; y++)
+			{
+				int filter = raw[y * (stride + 1)];
+				for (int i = 0; i < stride; i++)
+				{
+					int a = i >= channels ? row[i - channels] : 0, b = prev[i], c = i >= channels ? prev[i - channels] : 0;
+					int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
+					int pred = filter == 1 ? a : filter == 2 ? b : filter == 3 ? (a + b) / 2 : filter == 4 ? (pa <= pb && pa <= pc ? a : pb <= pc ? b : c) : 0;
+					row[i] = (byte)(raw[y * (stride + 1) + 1 + i] + pred);
+				}
+				for (int x = 0; x < nw; x++)
+				{
+					int k = x * channels;
+					result[(nh - 1 - y) * nw + x] = new Color32(row[k], row[k + 1], row[k + 2], channels == 4 ? row[k + 3] : (byte)255);
+				}
+				byte[] t = prev; prev = row; row = t;
+			}
 			w = nw;
 			h = nh;
-			pixels = new Color[w * h];
-			for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white;
+			pixels = result;
 			return true;
 		}
 
@@ -192,7 +232,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public RenderTexture targetTexture;
 		public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
 		public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;

@@ -8,9 +8,7 @@ namespace UnityEngine
 		public static float deltaTime => EngineRuntime.deltaTime;
 		// Not scaled.
 		public static float realtimeSinceStartup => (float)EngineRuntime.realTime;
-		public static float timeSinceLevelLoad => (float)(EngineRuntime.gameTime - EngineRuntime.levelStartTime);
 		public static int frameCount => EngineRuntime.frameCount;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		public static float timeScale
 		{
