@@ -10,7 +10,8 @@ public static partial class Levels
 	// Geometry hard-coded in ballPhysics and GateKeeperAI (y up, z towards the goal): the goal line is
 	// z = 690 (the mouth |x| < 74, y < 55, z 690..721), the keeper keeps to z 612..690, and a ball
 	// back behind z = 535 is out. The spot is on that line, on the floor of the goal (y = 0) and its
-	// centre line: from there the widest AI kick (|x| = z / 2) ends at the posts (|x| 72..81).
+	// centre line: the AI aims at most half a unit sideways a unit forwards, which over the 155 from
+	// there to the goal line ends at the posts (|x| 72..81).
 	static readonly Vector3 PenaltySpot = new Vector3(0f, 0f, 535f);
 	// The keeper stands on his goal line, the far end of his range.
 	static readonly Vector3 KeeperLine = new Vector3(0f, 0f, 690f);
@@ -59,7 +60,6 @@ public static partial class Levels
 
 		GameObject goal = Build.WithRenderer("goal");
 		goal.AddComponent<Animation>();
-		goal.renderer.enabled = false;
 
 		// The scoreboard: its controller starts before the BravinexGUI that shows the names it sets.
 		GameObject board = Build.Object("guiPen");
@@ -70,17 +70,23 @@ public static partial class Levels
 		pen.flags = board.AddComponent<FlagsManager>();
 		BravinexGUI gui = board.AddComponent<BravinexGUI>();
 		gui.use_joystick_navigation = false;
-		Build.NewScreen();
 		gui.scene_objects = new System.Collections.Generic.List<GUIObject>();
-		gui.scene_objects.Add(Build.Textured(Build.Box("team1")));
+		gui.scene_objects.Add(Build.Box("team1"));
 		for (int i = 1; i <= 5; i++)
 		{
 			gui.scene_objects.Add(Slot("result1_" + i, pen.texNoshot));
 		}
-		gui.scene_objects.Add(Build.Textured(Build.Box("team2")));
+		gui.scene_objects.Add(Build.Box("team2"));
 		for (int i = 1; i <= 5; i++)
 		{
 			gui.scene_objects.Add(Slot("result2_" + i, pen.texNoshot));
+		}
+
+		// One row a team, on the grid Build lays screens out on (six slots of 160 x 30 a row).
+		for (int i = 0; i < gui.scene_objects.Count; i++)
+		{
+			gui.scene_objects[i].offx = (i % 6) * 160;
+			gui.scene_objects[i].offy = (i / 6) * 30;
 		}
 
 		Control control = Build.Add<Control>("Control");

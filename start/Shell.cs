@@ -283,6 +283,10 @@ public class Shell
 				}
 				string text = Field<string>(element, "text_locale");
 				string count = element.type == BravinexGUI.GUIObjectType.Array ? " x" + element.array_num : string.Empty;
+				if (element.tex != null && !string.IsNullOrEmpty(element.tex.name))
+				{
+					count += " tex=" + element.tex.name;
+				}
 				output.WriteLine(gui.name + "/" + element.name + " [" + element.type + "] \"" + text + "\"" + count + (element.enabled ? string.Empty : " (off)"));
 				if (element.isArray && element.array_data != null)
 				{

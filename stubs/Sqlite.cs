@@ -1,5 +1,4 @@
-// Stand-in for Mono.Data.SqliteClient: SqliteConnection ("URI=file:<path>") handing on to Microsoft.Data.Sqlite; readers load every row at once,
-// and GetString gives value.ToString() (numbers as text) and throws NullReferenceException on NULL, as the Mono library does.
+// Stand-in for Mono.Data.SqliteClient: SqliteConnection("URI=file:<path>") on Microsoft.Data.Sqlite; readers load every row at once, GetString gives value.ToString() and throws NullReferenceException on NULL, as Mono's does.
 using System;
 using System.Collections.Generic;
 using System.Data;

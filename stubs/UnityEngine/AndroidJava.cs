@@ -1,5 +1,4 @@
-// Stand-in for Unity's Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNI), which the game uses for the phone's analytics, ads and billing:
-// every call is accepted and answers its type's default (null for objects and strings, 0, false), so nothing is ever shown or bought.
+// Stand-in for Unity's Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNI), here the phone's analytics, ads and billing: every call is accepted and answers its type's default (null, 0, false), so nothing is ever shown or bought.
 using System;
 
 namespace UnityEngine

@@ -323,9 +323,12 @@ namespace UnityEngine
 			Type t = b.GetType();
 			if (!byType.TryGetValue(t, out Messages m))
 			{
-				m = new Messages();
-				foreach (FieldInfo f in typeof(Messages).GetFields(BindingFlags.Public | BindingFlags.Instance))
-					f.SetValue(m, Find(t, f.Name));
+				m = new Messages
+				{
+					Awake = Find(t, "Awake"), OnEnable = Find(t, "OnEnable"), OnDisable = Find(t, "OnDisable"), Start = Find(t, "Start"),
+					Update = Find(t, "Update"), LateUpdate = Find(t, "LateUpdate"), FixedUpdate = Find(t, "FixedUpdate"), OnGUI = Find(t, "OnGUI"),
+					OnDestroy = Find(t, "OnDestroy"), OnTriggerEnter = Find(t, "OnTriggerEnter"), OnLevelWasLoaded = Find(t, "OnLevelWasLoaded"),
+				};
 				byType[t] = m;
 			}
 			return b.messages = m;
