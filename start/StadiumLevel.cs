@@ -106,15 +106,14 @@ public static partial class Levels
 			Build.Label("playerbg"), Build.Label("playerbgRival"),
 			Build.Textured(Build.Box("playerBarBG")), Build.Textured(Build.Box("playerBarBGRival")), barOverlay, barOverlayRival,
 			Build.Label("popupcard"), Build.Label("popupsubs"), Build.Label("popuplesio"), Build.Label("popupgoal"), Build.Label("popupbg"),
-			Build.Label("goalname"), Build.Label("goalmarcador"), Build.Label("goalTeamLocal"), Build.Label("goalTeamVisitor"),
-			Build.Box("goalFlagLocal"), Build.Box("goalFlagVisitor"),
-			Build.Label("subsInName"), Build.Label("subsOutName"), Build.Label("cardName"),
-			Build.Box("cardSprite"), Build.Box("popupSprite"));
+			Inside("popupgoal", Build.Label("goalname")), Inside("popupgoal", Build.Label("goalmarcador")),
+			Inside("popupgoal", Build.Label("goalTeamLocal")), Inside("popupgoal", Build.Label("goalTeamVisitor")),
+			Inside("popupgoal", Build.Box("goalFlagLocal")), Inside("popupgoal", Build.Box("goalFlagVisitor")),
+			Inside("popupsubs", Build.Label("subsInName")), Inside("popupsubs", Build.Label("subsOutName")),
+			Inside("popupcard", Build.Label("cardName")), Inside("popupcard", Build.Box("cardSprite")), Inside("popupbg", Build.Box("popupSprite")));
 		// The energy bars are drawn inside their backgrounds.
-		barOverlay.parent = "playerBarBG";
-		barOverlay.offx = barOverlay.offy = 0;
-		barOverlayRival.parent = "playerBarBGRival";
-		barOverlayRival.offx = barOverlayRival.offy = 0;
+		Inside("playerBarBG", barOverlay);
+		Inside("playerBarBGRival", barOverlayRival);
 		gui.depth = 1;
 		GUIControllerGame game = gui.gameObject.AddComponent<GUIControllerGame>();
 		gui.gui_controller = game;
@@ -159,10 +158,18 @@ public static partial class Levels
 		return pause;
 	}
 
+	// An element drawn inside another one (and moved with it: the popups slide in from above).
+	static GUIObject Inside(string parent, GUIObject e)
+	{
+		e.parent = parent;
+		e.offx = e.offy = 0;
+		return e;
+	}
+
 	// A list of the goals, one item a goal, in the pause's scroll box.
 	static GUIObject GoalList(string name)
 	{
-		GUIObject e = Build.Items(name, GUIObjectType.Label, 4);
+		GUIObject e = Build.Items(name, GUIObjectType.Label, 2);
 		e.isArray = true;
 		e.scrollbox_parent = "scroll";
 		return e;
@@ -210,6 +217,7 @@ public static partial class Levels
 		AnimationController ac = go.AddComponent<AnimationController>();
 		ac.ballRoot = Build.Object("hands", go).transform;
 		Build.Add<ShadowPosition>("shadow", go).reference = go.transform;
+		// His reach: the height of the goal mouth (55) and a stride to each side.
 		BoxCollider body = Build.Add<BoxCollider>("body", go);
 		body.isTrigger = true;
 		body.size = new Vector3(20f, 55f, 32f);
@@ -227,7 +235,6 @@ public static partial class Levels
 		AnimationController ac = go.AddComponent<AnimationController>();
 		ac.isReferee = true;
 		ac.flag = Build.WithRenderer("flag", go).renderer;
-		Build.Add<ShadowPosition>("shadow", go).reference = go.transform;
 		EngineRuntime.MakePrefab(go);
 		return go;
 	}

@@ -23,7 +23,8 @@
  * - Kick-off: GAME_START for 1 s of updateState time (or until a shoot/pass press), then
  *   GAME_PLAYING. Team 0's centre forward (player 9) always has the ball at kick-off.
  * - setInputs(x, y, shoot, pass, power) moves team 0's controlled player (world direction
- *   (x, -y)). A new shoot press while team 0 has the ball is a shot that scores: GAME_GOAL for
+ *   (x, -y)). Shoot is held to charge and kicks on release (the power shot holds it for seconds):
+ *   a shoot press released while team 0 has the ball is a shot that scores: GAME_GOAL for
  *   2 s, then kick-off. A new pass press passes to a team-mate, who becomes the controlled
  *   player (one pass, one successful pass). Team 1 never has the ball and never scores; its
  *   players drift with the ball and the nearest one runs up to it.
@@ -469,7 +470,7 @@ void setInputs(float x, float y, int push, int push2, int push3)
 {
     m.in_x = x;
     m.in_y = y;
-    if (push && !m.shoot_prev) m.want_shot = 1;
+    if (!push && m.shoot_prev) m.want_shot = 1;
     if (push2 && !m.pass_prev) m.want_pass = 1;
     m.shoot_prev = push != 0;
     m.pass_prev = push2 != 0;
