@@ -516,14 +516,15 @@ INSERT INTO players (id,name,id_team,captain,rol,speed,shoot,technique,defense,s
 (36116,'T. Akolo',361,0,'F',67,64,57,44,55,1,0,3,3,1,2,2,17,179);
 
 -- 17 world cup: four groups of four, the first two of each group go on to the knockout.
--- 18-22: one league group each, home and away.
+-- 18-22: one league group each, home and away; their parent is the world cup, which a new season
+-- fills with the classified teams of all five (4+3+4+3+2 = its 16 teams).
 INSERT INTO competitions (id,name,parent_competition,league_groups,number_classified_teams,away_home_league,away_home_cup) VALUES
 (17,'world_cup',0,4,8,0,0),
-(18,'europe_league',0,1,1,1,0),
-(19,'asia_league',0,1,1,1,0),
-(20,'south_america_league',0,1,1,1,0),
-(21,'north_america_league',0,1,1,1,0),
-(22,'africa_league',0,1,1,1,0);
+(18,'europe_league',17,1,4,1,0),
+(19,'asia_league',17,1,3,1,0),
+(20,'south_america_league',17,1,4,1,0),
+(21,'north_america_league',17,1,3,1,0),
+(22,'africa_league',17,1,2,1,0);
 
 INSERT INTO competition_teams (id_competition,id_team) VALUES
 (17,294),(17,297),(17,301),(17,323),(17,349),(17,355),(17,315),(17,319),(17,321),(17,359),(17,307),(17,309),(17,331),(17,333),(17,343),(17,345),

@@ -137,6 +137,7 @@ public static class Build
 	public static GUIObject Items(string name, GUIObjectType type = GUIObjectType.Label, int rows = 8)
 	{
 		GUIObject e = Element(name, type, null);
+		e.isArray = true;
 		e.array_offy = SlotHeight;
 		rowsOf[e] = rows;
 		return e;

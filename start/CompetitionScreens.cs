@@ -39,17 +39,26 @@ public static partial class Levels
 		GUIControllerLeagueResults results = Screen<GUIControllerLeagueResults>("round_results", GameScreen.LeagueResults, out gui,
 			Build.Button("prev_group"), Build.Button("next_group"), Build.Button("back"), Build.Button("next"));
 		results.gui_main = gui;
-		results.gui_group1 = Part("round_results_group1", results, gui, ResultsPanel());
-		results.gui_group2 = Part("round_results_group2", results, gui, ResultsPanel());
+		results.gui_group1 = Part("round_results_group1", results, gui, ResultsPanel(4));
+		results.gui_group2 = Part("round_results_group2", results, gui, ResultsPanel(4));
 		results.scn = scn;
 		results.flags = flags;
 		results.color_selected = Color.yellow;
 		screens.Add(gui);
+
+		// The knockout stage: the ties of the current round (both legs when they have two).
+		GUIControllerFinals finals = Screen<GUIControllerFinals>("finals", GameScreen.Finals, out gui,
+			Join(Build.Button("back"), Build.Button("next"), ResultsPanel(8)));
+		finals.gui = gui;
+		finals.scn = scn;
+		finals.flags = flags;
+		finals.color_selected = Color.yellow;
+		screens.Add(gui);
 	}
 
-	static BravinexGUI.GUIObject[] ResultsPanel()
+	static BravinexGUI.GUIObject[] ResultsPanel(int rows)
 	{
-		return new[] { Build.Label("results"), Build.Items("team_games1", GUIObjectType.Label, 4), Build.Items("team_games2", GUIObjectType.Label, 4),
-			Build.Items("team_goals1", GUIObjectType.Label, 4), Build.Items("team_goals2", GUIObjectType.Label, 4) };
+		return new[] { Build.Label("results"), Build.Items("team_games1", GUIObjectType.Label, rows), Build.Items("team_games2", GUIObjectType.Label, rows),
+			Build.Items("team_goals1", GUIObjectType.Label, rows), Build.Items("team_goals2", GUIObjectType.Label, rows) };
 	}
 }

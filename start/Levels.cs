@@ -15,6 +15,7 @@ public static partial class Levels
 		case "mainmenu": MainMenu(); break;
 		case "loading": Build.Add<LoadingController>("LoadingController"); break;
 		case "PenaltiesLevel": Penalties(); break;
+		case "youwinLevel": YouWin(); break;
 		case string stadium when stadium.EndsWith("StadiumLevel"): Stadium(); break;
 		default:
 			throw new InvalidOperationException("no such level: " + name);

@@ -216,6 +216,7 @@ public class SavedCompetition  {
 			DataTable sub_competitions = database.ExecuteQuery("select * from competitions where id!="+id_competition+" and parent_competition="+competition.id+";");
 			foreach (DataRow r in sub_competitions.Rows) {
 				int num_clasificados = int.Parse(r["number_classified_teams"]);
+				Player.createCompetitionStats(database, this.id, int.Parse(r["id"]), false);
 				
 				dt = database.ExecuteQuery("select id_team from competition_teams where id_competition="+r["id"]+";");
 				System.Random r1 = new System.Random();

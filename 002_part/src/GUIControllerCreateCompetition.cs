@@ -179,6 +179,7 @@ public class GUIControllerCreateCompetition : BravinexGUIController {
 					if (index < saved_games.Rows.Count) {
 			
 						GlobalData.currentcompetition = competitions[index];
+						GlobalData.state = GameState.Competition;
 
 						scn.changeScreen(GameScreen.CompetitionLeagues);
 					}else{

@@ -76,7 +76,7 @@ public class GUIControllerLeagueResults : BravinexGUIController
 		
 			// Creamos una matriz para cada grupo con los datos de cada equipo
 			teamsgames = new Team[competition.league_groups, gamesdat[0].Rows.Count * 2];
-			max_pag = competition.league_groups / 2;
+			max_pag = (competition.league_groups + 1) / 2;
 			for(int j = 0; j < competition.league_groups; j++)
 			{
 				for(int i = 0; i < gamesdat[j].Rows.Count; i++)
@@ -178,7 +178,7 @@ public class GUIControllerLeagueResults : BravinexGUIController
 
 		// Ponemos los diferentes grupos en su panel
 		setGroup(gui_group1, i*2);
-		setGroup(gui_group2, i*2+1);
+		if(i*2+1 < competition.league_groups) setGroup(gui_group2, i*2+1);
 
 		// Mostramos del botón para retroceder de página
 		BravinexGUI.GUIObject prev = gui_main.FindElement("prev_group");
