@@ -201,19 +201,7 @@ public class Match {
 	
 	//Ganador del partido: mas goles, y en empate el de los penaltis (1 o 2). 0 si no hay.
 	public int getGanador() {
-		if (goals_1>goals_2) {
-			return id_team_1;
-		}
-		if (goals_2>goals_1) {
-			return id_team_2;
-		}
-		if (penalty_winner==1) {
-			return id_team_1;
-		}
-		if (penalty_winner==2) {
-			return id_team_2;
-		}
-		return 0;
+		return ganador(goals_1, goals_2);
 	}
 	
 	//Ganador de la eliminatoria sumando la ida a este partido de vuelta
@@ -222,12 +210,14 @@ public class Match {
 		if (ida==null) {
 			return getGanador();
 		}
-		int global1 = goals_1+ida.goals_2;
-		int global2 = goals_2+ida.goals_1;
-		if (global1>global2) {
+		return ganador(goals_1+ida.goals_2, goals_2+ida.goals_1);
+	}
+	
+	int ganador(int goles1, int goles2) {
+		if (goles1>goles2) {
 			return id_team_1;
 		}
-		if (global2>global1) {
+		if (goles2>goles1) {
 			return id_team_2;
 		}
 		if (penalty_winner==1) {
