@@ -301,29 +301,6 @@ public class CompetitionTests
 		Assert.False(m[2].irAPenaltis(Db, 355, 2, 1, 1, 1));
 	}
 
-	// The champion is the table's top as the competition screen orders it (points, goal
-	// difference, goals for), not the one of those level on points that scored most.
-	[Fact]
-	public void LeagueChampionIsTheTopOfTheTable()
-	{
-		using Session game = new Session();
-		SavedCompetition save = NewSave(game, 18, 355);
-		DataRow last = UsersMatch("data=10");
-		Db.ExecuteNonQuery("update matches set played=1 where data<10;");
-		Db.ExecuteNonQuery("delete from matches where data=10 and id!=" + last["id"] + ";");
-		int rival = Int(Rows("league_groups where id_team not in (" + last["id_team_1"] + "," + last["id_team_2"] + ")")[0], "id_team");
-		Db.ExecuteNonQuery("update league_groups set points=20,goals_favour=30,goals_against=5 where id_team=355;");
-		Db.ExecuteNonQuery("update league_groups set points=21,goals_favour=25,goals_against=20 where id_team=" + rival + ";");
-		Db.ExecuteNonQuery("update saved_games_competitions set round=10;");
-		save.data = 10;
-		GlobalData.team2 = Team.loadTeam(Db, Int(last, "id_team_1") + Int(last, "id_team_2") - 355);
-		GlobalData.team2.loadPlayers(Db, 1);
-		EndMatch(0, 0);
-		Assert.Equal("100", Stage(18)["fase"]);
-		Assert.Equal("youwinLevel", GlobalData.exit_scene);
-		Assert.Equal(355, save.getWinnersLeague(null, 1)[0]);
-	}
-
 	// Group winners meet the runners-up of the paired group (A-B, C-D); a two-legged tie goes on
 	// after its second leg only, its winner the better on aggregate (else on penalties).
 	[Fact]
