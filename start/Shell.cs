@@ -63,9 +63,9 @@ public class Shell
 		{
 			output.WriteLine("missing argument: " + line.Trim());
 		}
-		catch (FormatException)
+		catch (Exception e) when (e is FormatException || e is ArgumentException)
 		{
-			output.WriteLine("bad number: " + line.Trim());
+			output.WriteLine("bad argument: " + line.Trim());
 		}
 	}
 
