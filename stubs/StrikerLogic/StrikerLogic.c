@@ -598,7 +598,7 @@ int anyOneControllingBall(void) { return m.holder >= 0; }
 int getIdPlayerControlled(int idTeam) { return idTeam == 0 || idTeam == 1 ? m.controlled[idTeam] : -1; }
 int getPlayerControlledAction(void) { return m.pl[0][m.controlled[0]].anim; }
 int getKeeperAction(void) { return m.pl[0][KEEPER].anim; }
-int getForceStatus(void) { return 0; }                 /* no charged shots: shots are instant */
+int getForceStatus(void) { return 0; }                 /* no shot force is modelled: holding shoot does not charge it */
 int collisionType(void) { return m.collision; }        /* 1 after a keeper touched the ball */
 int getClaquetes(void) { return m.claquetes_ms > 0.0f; }
 int isFreeKickMode(void) { return 0; }
