@@ -6,7 +6,7 @@ using System.Net.Http;
 /// timeout_seconds, and any failure (no network, bad address, error status, timeout) gives an
 /// empty string.
 /// </summary>
-public static class HTTPRequest {
+public class HTTPRequest {
 
 	private const double timeout_seconds = 2.0;
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// {name}, and the getLiteral overloads fill them in. An unknown key comes back as itself, so team
 /// names, numbers and texts already translated pass through unchanged.
 /// </summary>
-public static class LocaleManager {
+public class LocaleManager {
 
 	private const string locale_resource = "locale";
 

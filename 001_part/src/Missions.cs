@@ -6,7 +6,7 @@ using UnityEngine;
 /// GlobalData.pending_missions through GlobalData.showPopupMission and announced with the
 /// mission-complete sound. A finished mission counts no further.
 /// </summary>
-public static class Missions {
+public class Missions {
 
 	/// <summary>
 	/// One mission: its id, the amount it asks for and how far it has got.

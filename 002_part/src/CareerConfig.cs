@@ -6,7 +6,7 @@ using UnityEngine;
 /// stars. The pause screen and the match read it in every mode, so the defaults describe a plain
 /// match: start of the first half, no offsets, no cards, win to pass, full stamina.
 /// </summary>
-public static class CareerConfig {
+public class CareerConfig {
 
 	// Draw decided on penalties
 	public static bool career_penalty_shootout = false;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Helpers shared by the GUI controllers.
 /// </summary>
-public static class GuiStaticFunctions {
+public class GuiStaticFunctions {
 
 	private static Color red = new Color(0.85f, 0.15f, 0.1f);
 	private static Color yellow = new Color(0.95f, 0.85f, 0.1f);

@@ -8,7 +8,7 @@ using UnityEngine;
 /// Replay calls setShoot while it plays a recorded hit back, so setShoot does not record into
 /// Replay (Replay.setColisionNet) itself: that would write over the frames being replayed.
 /// </summary>
-public static class NetSystem {
+public class NetSystem {
 
 	private static bool active = false;
 	private static bool hit_local = false;

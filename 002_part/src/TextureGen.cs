@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.IO;
 
 /// <summary>
 /// Builds the body texture of a player: the head (skin, hair, beard, eyes, mouth) in the top
@@ -125,21 +124,11 @@ public class TextureGen : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// With an empty name: the texture of the last setFace. Otherwise the texture saved under that
-	/// name in Application.persistentDataPath (as TextureFaceGen caches them), or, when there is
-	/// none, the last one if use_last is set.
+	/// With an empty name, or when use_last is set: the texture of the last setFace. Otherwise null.
 	/// </summary>
 	public Texture getCachedTexture(string name, bool use_last) {
 		if (string.IsNullOrEmpty(name)) {
 			return last_texture;
-		}
-
-		string path = Application.persistentDataPath + "/" + name;
-		if (File.Exists(path)) {
-			Texture2D tex = new Texture2D(size, size);
-			if (tex.LoadImage(File.ReadAllBytes(path))) {
-				return tex;
-			}
 		}
 
 		return use_last ? last_texture : null;
