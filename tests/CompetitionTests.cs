@@ -110,10 +110,12 @@ public class CompetitionTests
 		int hurt = Int(Rows("players_stats where id_team=" + User + " order by id")[0], "id");
 		Db.ExecuteNonQuery("update players_stats set injured=2 where id=" + hurt + ";");
 		Db.ExecuteNonQuery("update players_stats set sanction=1,yellow_cards=2 where id=" + (hurt + 1) + ";");
+		// The user away: the result is kept from the home side's view, with no shoot-out.
+		Db.ExecuteNonQuery("update matches set id_team_1=id_team_2,id_team_2=" + User + " where data=1 and id_team_1=" + User + ";");
 
 		string shown = Play(game, "competition", 2, 0);
 		DataRow mine = UsersMatch("data=1");
-		Assert.Equal(Int(mine, "id_team_1") == User ? "2-0" : "0-2", mine["goals_1"] + "-" + mine["goals_2"]);
+		Assert.Equal("0-2 0", mine["goals_1"] + "-" + mine["goals_2"] + " " + mine["penalty_winner"]);
 		Assert.Empty(Rows("matches where data=1 and played=0"));
 		Assert.Equal(16, Rows("league_groups where played_games=1").Count);
 		DataRow standing = Rows("league_groups where id_team=" + User)[0];
@@ -133,6 +135,33 @@ public class CompetitionTests
 		shown = game.Run("click round_results/next", "screen");
 		Assert.Contains("competition/results [Label] \"Round 2\"", shown);
 		Assert.Contains("competition/pts_team1 [Label] \"\"\n  0 \"3\"", shown);
+	}
+
+	// The keeper and a starter injured after the first match, swapped for fit substitutes in the
+	// lineup: the preview shows the fit one, and the next match starts with the keeper chosen.
+	[Fact]
+	public void LineupSwapsForTheInjuredShowInThePreviewAndLastToTheNextMatch()
+	{
+		using Session game = new Session();
+		NewCompetition(game, "click competition_type/wcbut");
+		game.Run("click groups_title/next", "click competition/next");
+		int starter = GlobalData.team1.players[0].id, keeper = GlobalData.team1.goalkeeper.id;
+		EndMatch(1, 0);
+		Db.ExecuteNonQuery("update players_stats set injured=3 where id in (" + starter + "," + keeper + ");");
+		game.Run("wait 1", "click GUIPopupConfirm/cancel", "click match_result_next/next", "click round_results/next", "click competition/next", "click preview_buttons/next");
+		Team team = GlobalData.team1;
+		GUIControllerMatchPreview preview = UnityEngine.GameObject.Find("preview").GetComponent<GUIControllerMatchPreview>();
+		Assert.Same(preview.injured, preview.gui.FindElement("boleta_1_2").tex);
+		int fit = System.Array.FindIndex(team.substitutes, p => p.rol != "G" && p.canPlay()) + 1, spare = System.Array.FindIndex(team.substitutes, p => p.rol == "G") + 1;
+		game.Run("click preview_buttons/shirt1", "click lineup/player11", "click lineup/subs" + spare, "wait 0.3", "click lineup/confirmchange");
+		game.Run("click lineup/player1", "click lineup/subs" + fit, "wait 0.3", "click lineup/confirmchange", "click lineup/next");
+		Assert.NotSame(preview.injured, preview.gui.FindElement("boleta_1_2").tex);
+		int chosen = team.goalkeeper.id;
+		Assert.NotEqual(keeper, chosen);
+
+		EndMatch(1, 0);
+		game.Run("wait 1", "click GUIPopupConfirm/cancel", "click match_result_next/next", "click round_results/next", "click competition/next");
+		Assert.Equal(chosen, GlobalData.team1.goalkeeper.id);
 	}
 
 	// Group winner, a drawn quarter-final won on penalties, the semi-final and the final: the

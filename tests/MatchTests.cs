@@ -62,6 +62,7 @@ public class MatchTests
 		using (Session game = new Session())
 		{
 			ToStadium(game);
+			int speed = GlobalData.team1.players[9].speed;
 			string shown = game.Run("tap 480 320", Pass, "screen");
 			string receiver = Text(shown, "GameGUI/playerbg");
 			Assert.NotEqual(GlobalData.team1.players[9].name, receiver);
@@ -73,6 +74,7 @@ public class MatchTests
 			shown = game.Run("wait 20", "screen");
 			Assert.False(globals.replayState);
 			Assert.Equal(receiver + " 0'", Text(shown, "GameGUI/goalname"));
+			Assert.Empty(GameObject.Find("GameGUI").GetComponent<GUIControllerGame>().GetPopupQueue());
 			Assert.Equal("1-0", Text(shown, "GameGUI/goalmarcador"));
 
 			// After the kick-off the forward has the ball and a full power bar: one shot power.
@@ -83,6 +85,8 @@ public class MatchTests
 			shown = game.Run("wait 4", "screen");
 			Assert.Equal("2-0", Text(shown, "GameGUI/label_score"));
 			Assert.Equal(1f, Time.timeScale);
+			// The stats sent to the engine leave the player's own speed as it was.
+			Assert.Equal(speed, GlobalData.team1.players[9].speed);
 		}
 	}
 

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -83,7 +85,12 @@ public class MenuTests
 			shown = game.Run("click select_team/butright", "wait 1", "screen");
 			string picked = shown.Substring(shown.IndexOf("country_name [Label] \"") + 22).Split('"')[0];
 			Assert.NotEqual("Italy", picked);
-			shown = game.Run("click select_team/next", "wait 2", "screen");
+			// Next while the row still coasts: the captain nearest the centre, the one named, kicks.
+			game.Run("click select_team/next");
+			List<Transform> row = GameObject.Find("player_container").transform.Cast<Transform>().ToList();
+			Transform centre = row.OrderBy(c => Mathf.Abs(c.position.x)).First();
+			Assert.Equal(800, centre.GetComponent<Animator>().GetInteger("state"));
+			shown = game.Run("wait 2", "screen");
 			Assert.Contains("preview/team2_name [Label] \"" + picked + "\"", shown);
 			Assert.Equal(GlobalData.team2.id, PlayerPrefs.GetInt("friendly_team2"));
 			Assert.Equal("newTactics/" + GlobalData.team2.tactic, GlobalData.TacticTeam1);

@@ -64,7 +64,12 @@ public class PenaltyTests
 			session.Run("wait 1");
 			Assert.Equal(ballAt, ball.position);
 			Assert.Equal(keeperAt, keeper.position);
-			session.Run("key Escape", "wait 5");
+			// Once the kick is over the ball lies still until the round is reset.
+			session.Run("key Escape", "wait 1.5");
+			ballAt = ball.position;
+			session.Run("wait 1");
+			Assert.Equal(ballAt, ball.position);
+			session.Run("wait 2.5");
 			Assert.NotEqual(0, GlobalData.team0PenaltyResult[0]);
 
 			// The rival's AI kick, then the user's swipes from the spot, until it is decided.

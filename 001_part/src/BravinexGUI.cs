@@ -705,7 +705,7 @@ public class BravinexGUI : MonoBehaviour
 			{
 				return;
 			}
-			if (Input.GetMouseButtonDown(0) && Input.mousePosition.x > rect.x && Input.mousePosition.x < rect.x + rect.width && Input.mousePosition.y > rect.y && Input.mousePosition.y < rect.y + rect.yMax)
+			if (Input.GetMouseButtonDown(0) && Input.mousePosition.x > rect.x && Input.mousePosition.x < rect.x + rect.width && BravinexGUI.height - Input.mousePosition.y > rect.y && BravinexGUI.height - Input.mousePosition.y < rect.yMax)
 			{
 				scrolling = true;
 				scrollStart = Input.mousePosition.y - scrollPositionY.y;
@@ -1082,7 +1082,7 @@ public class BravinexGUI : MonoBehaviour
 				inScrollView = false;
 			}
 			scene_object.draw(offx * xp, offy * yp);
-			if (scene_object.type == GUIObjectType.VerticalScrollBox)
+			if (scene_object.type == GUIObjectType.VerticalScrollBox && scene_object.visible)
 			{
 				inScrollView = true;
 				scrollParent = scene_object.name;

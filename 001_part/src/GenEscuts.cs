@@ -82,6 +82,7 @@ public class GenEscuts : MonoBehaviour {
     public void saveTexture(string path) {
         Texture2D out_tex = getTexture2D();
         byte[] pngBytes = out_tex.EncodeToPNG();
+        Destroy(out_tex);
         System.IO.File.WriteAllBytes(path, pngBytes);
     }
 }

@@ -343,10 +343,8 @@ public class Player {
     this.player_num = pn;
     //Hay que recalcular speed para que sea una stat de 0 a 100 ***********
     float vspeed = this.calcularStatpowerup(this.recalcularStat(this.speed), Player.STAT_SPEED);
-    // Speed is remapped into 25..99 before boosting; for example, 50 becomes 25 + 74/99*50 ≈ 62.4,
-    // floored to 62. That value is written back into speed, so the field holds the engine value
-    // from here on.
-    this.speed = Mathf.FloorToInt(vspeed); // save speed result to use later (not only send to physics)
+    // Speed is remapped into 25..99 before boosting; for example, 50 becomes 25 + 74/99*50 ≈ 62.4.
+    // The raw stat stays in speed, so every call starts again from it.
     // Shoot, defense and technique are scaled to 60% before any boost; for example, shoot 80 gives
     // 48, or 448 while the attack powerup is active (code 3 adds 400).
     float vshoot = this.calcularStatpowerup(this.reduceStat(this.shoot, 0.6f), Player.STAT_SHOOT);
@@ -358,7 +356,7 @@ public class Player {
     // native signature calls stamina.
     setStatsPlayerP(0, this.player_num, vspeed, vshoot, vdefense, vtechnique, vstrength, this.stamina);        
     // set current printed powerup to the player (same we have)
-    activatePowerup(0, this.player_num, this.id);
+    activatePowerup(0, this.player_num, this.currentPower);
 
     // If powerup lets you shoot on firs person... we set fire boots, if enabled
     if (powerup_fireball_on_shoot || powerup_fireball_on_control) {

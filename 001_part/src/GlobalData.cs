@@ -1249,10 +1249,11 @@ public class GlobalData : MonoBehaviour {
 						user_match = match;
 						
 						// The user is the away side here, so the goals are swapped and the
-						// shootout winner mirrored: a penalty_winner of 1 (the user) becomes 2.
+						// shootout winner mirrored: a penalty_winner of 1 (the user) becomes 2, and
+						// 0 (no shootout) stays 0.
 						match.goals_2 = goals_1;
 						match.goals_1 = goals_2;
-						match.penalty_winner = 3 - penalty_winner;
+						match.penalty_winner = penalty_winner == 0 ? 0 : 3 - penalty_winner;
 						match.played = 1;
 						match.update(database);
 						

@@ -458,7 +458,7 @@ public class SavedCompetition  {
 	
 	//1 es campeón, 2 subcampeón y tercero
 	public int[] getWinnersLeague(Competition comp, int num_winners) {
-		DataTable dt = GlobalData.database.ExecuteQuery("select * from league_groups where id_saved_game="+this.id+" and id_competition="+this.id_competition+" order by points desc,(goals_favour-goals_against) desc, goals_favour desc, id_team desc limit "+num_winners+";");
+		DataTable dt = GlobalData.database.ExecuteQuery("select * from league_groups where id_saved_game="+this.id+" and id_competition="+comp.id+" order by points desc,(goals_favour-goals_against) desc, goals_favour desc, id_team desc limit "+num_winners+";");
 		int[] winners = new int[num_winners];
 		int pos = 0;
 		foreach(DataRow r in dt.Rows) {

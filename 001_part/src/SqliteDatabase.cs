@@ -183,6 +183,8 @@ public class SqliteDatabase
             dbcmd = dbcon.CreateCommand();
             dbcmd.CommandText = query;
             reader = dbcmd.ExecuteReader();
+            reader.Close();
+            dbcmd.Dispose();
         }
 	
     public DataTable ExecuteQuery( String query )
@@ -221,6 +223,8 @@ public class SqliteDatabase
             }
             table.AddRow(row);
         }
+        reader.Close();
+        dbcmd.Dispose();
  
         return table;
 		

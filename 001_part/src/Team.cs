@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 public class Team {
 public int id = 0; //id de la tabla de BBDD
 public string name; //nombre del equipo
@@ -127,7 +128,7 @@ static string escapeSql(string s){
 }
 
 public string getUpdate(){
-	return "update teams set name = '"+escapeSql(name)+"', open = '"+open+"',tactic = '"+escapeSql(tactic)+"',ia = '"+level+"',shirt_type = '"+shirt_type+"',color_base = '"+escapeSql(col_base)
+	return "update teams set name = '"+escapeSql(name)+"', open = '"+(open?1:0)+"',tactic = '"+escapeSql(tactic)+"',ia = '"+level+"',shirt_type = '"+shirt_type+"',color_base = '"+escapeSql(col_base)
 	+"', color_overlay = '"+escapeSql(col_overlay)+"',color_pants = '"+escapeSql(col_pants)
 	+"', color_dorsal = '"+escapeSql(col_dorsal)+"',shirt_type2 = '"+shirt_type2+"',color_base2 = '"+escapeSql(col_base2)
 	+"', color_overlay2 = '"+escapeSql(col_overlay2)+"',color_pants2 = '"+escapeSql(col_pants2)
@@ -140,11 +141,15 @@ public void loadPlayers(SqliteDatabase database){
 		players[i] = Player.loadPlayer(table.Rows[i]);
 
 		}
-		table  = database.ExecuteQuery("select * from players where id_team="+id+"  order by id asc limit 11,100;");
-		substitutes = new Player[table.Rows.Count];
+		//suplentes: todos menos los 10 de campo cargados y el primer portero
+		table  = database.ExecuteQuery("select * from players where id_team="+id+"  order by id asc limit 100;");
+		List<Player> rest = new List<Player>();
+		int outfield = 0, keepers = 0;
 		for(int i=0; i < table.Rows.Count; i++){
-		substitutes[i] = Player.loadPlayer(table.Rows[i]);	
+		if(table.Rows[i]["rol"]=="G" ? keepers++ > 0 : outfield++ >= 10)
+			rest.Add(Player.loadPlayer(table.Rows[i]));
 		}
+		substitutes = rest.ToArray();
 		//cargando portero
 		table  = database.ExecuteQuery("select * from players where id_team="+id+" and rol='G'  order by id asc  limit 1;");
 			if(table.Rows.Count>0){
@@ -200,6 +205,8 @@ public void loadPlayers(SqliteDatabase database,int savegame,bool force_reload){
 	DataRow[] substitutes_array =null;
 	int size_total =0;
 	table  = database.ExecuteQuery("select * from players where rol='G' and id in ("+ids11+","+ids+");");
+	//el titular es el de menor lineup
+	table.Rows = table.Rows.OrderBy(r => (int)lineup_order[r["id"]]).ToList();
 		if(table.Rows.Count>0){
 		goalkeeper = Player.loadPlayer(table.Rows[0]);	
 		goalkeeper.loadStats(database,savegame,order);

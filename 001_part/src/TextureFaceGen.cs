@@ -39,6 +39,7 @@ public class TextureFaceGen:MonoBehaviour {
 		return tex;	
 		}
 		
+		Destroy(tex);
 		return null;
 
 	}

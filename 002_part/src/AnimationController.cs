@@ -299,7 +299,6 @@ public class AnimationController : MonoBehaviour
                 pcol.radius_init = 0.15f;
             else
                 pcol.radius_init = 0.22f;
-            pcol.radius_init = 0.2f;
             pcol.radius_inc_speed = 0f;
             pcol.timeout = 0.75f;
             pcol.current_team = team_id;

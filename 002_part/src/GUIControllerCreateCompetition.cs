@@ -40,7 +40,7 @@ public class GUIControllerCreateCompetition : BravinexGUIController {
 	
 	public override void OnFocusGet(string gameobj, string element)
 	{
-		
+		focus = element;
 	}
 	
 

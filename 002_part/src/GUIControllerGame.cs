@@ -523,12 +523,20 @@ public class GUIControllerGame : BravinexGUIController
 			Debug.Log(filename);
 			filename = "temp.png";
 			Application.CaptureScreenshot(filename);
-			mobileIntegration.shareImageIntent(LocaleManager.getLiteral("share_screenshot_title", "url", mobileIntegration.MARKET_URL), 
-			                                   LocaleManager.getLiteral("share_screenshot_desc", "url", mobileIntegration.MARKET_URL), 
-			                                   Application.persistentDataPath + "/" + "temp.png" , LocaleManager.getLiteral("share_screenshot"));
-
-			gui.enabled = true;
+			StartCoroutine(shareScreenshot());
 		}
+	}
+
+	// CaptureScreenshot takes and writes the image at the end of this frame: the interface stays
+	// hidden until then, and the image is shared on the next frame, once it is written.
+	IEnumerator shareScreenshot()
+	{
+		yield return null;
+		mobileIntegration.shareImageIntent(LocaleManager.getLiteral("share_screenshot_title", "url", mobileIntegration.MARKET_URL), 
+		                                   LocaleManager.getLiteral("share_screenshot_desc", "url", mobileIntegration.MARKET_URL), 
+		                                   Application.persistentDataPath + "/" + "temp.png" , LocaleManager.getLiteral("share_screenshot"));
+
+		gui.enabled = true;
 	}
 	// Las pulsaciones necesarias en este caso
 	public override void goBack()

@@ -156,7 +156,7 @@ public class GUIControllerMatchPreview : BravinexGUIController
 				}
 			}else if(element == "shirt2"){
 				current_team = 2;
-				if(state1 == 0) {
+				if(state2 == 0) {
 					// res
 				} else {
 					scn.changeScreen(GameScreen.Lineup);
@@ -250,6 +250,7 @@ public class GUIControllerMatchPreview : BravinexGUIController
 
 		if(player1_ready){
 			if(player2_ready || !GlobalData.player2_active) {
+				matchStarting = true;
 				MusicSingleton.pauseMusic();
 				GUIControllerControlHelp.load_level = "full_nightStadiumLevel";
 				scn.changeScreen(GameScreen.ControlHelp);
@@ -274,6 +275,8 @@ public class GUIControllerMatchPreview : BravinexGUIController
 					obj.setTexture(injured);
 				}else if(GlobalData.team1.players[i].sanction > 0){
 					obj.setTexture(sanction);
+				}else{
+					obj.setTexture(gui.FindElement("boleta_"+team+"_1").tex);
 				}
 			}else{
 				obj.setText(GlobalData.team2.players[i].ShortenName());
@@ -281,6 +284,8 @@ public class GUIControllerMatchPreview : BravinexGUIController
 					obj.setTexture(injured);
 				}else if(GlobalData.team2.players[i].sanction > 0){
 					obj.setTexture(sanction);
+				}else{
+					obj.setTexture(gui.FindElement("boleta_"+team+"_1").tex);
 				}
 			}
 		}

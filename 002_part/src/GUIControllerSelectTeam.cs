@@ -288,7 +288,7 @@ public class GUIControllerSelectTeam : BravinexGUIController
 				Team t = Team.loadTeam(GlobalData.database, team_sort[i].id);
 				t.selected_shirt = 0;
 				Player player_sel = Player.loadCaptain(GlobalData.database, t.id);
-				team_names [i] = t.name;
+				team_names [i] = team_sort [i].name;
 				// Captains are placed default_dist apart with the middle index at the container's
 				// origin. With 7 teams, index 0 sits at -10.8 and index 6 at +10.8. With 6 teams
 				// the integer division puts index 3 at the origin.
@@ -316,8 +316,10 @@ public class GUIControllerSelectTeam : BravinexGUIController
 		} else if (element == "back") {
 			goBack ();		
 		} else if (element == "next") {			
-			// Next uses selected, the last snapped index, and finds the ball bone that
-			// CustomUpdate then keeps the ball on.
+			// Next stops the row and snaps selected to the captain nearest the centre, the team
+			// the label names, then finds the ball bone that CustomUpdate then keeps the ball on.
+			scroll_speed = 0f;
+			parado ();
 			AnimationController anim = players [selected].GetComponent<AnimationController> ();
 			anim.triggerAnim (800);
 			ball_root = players[selected].FindChild("C_Player_Root_Fx/Bip001_ball_bone").transform;

@@ -58,7 +58,8 @@ public class GUIControllerSplash : BravinexGUIController {
 			playerpers3.setCaptainCustome (p);
 			p = Player.loadCaptain (GlobalData.database, 323);
 			playerpers4.setCaptainCustome (p);
-		} else if (element == "start_icon") {
+		} else if (element == "start_icon" && !pressed) {
+			pressed = true;
 			scn.loadLevel("mainmenu", 0f, false);
 		}
 	}

@@ -2026,8 +2026,7 @@ public class Globals : MonoBehaviour
 			if (replayStartTime < Time.realtimeSinceStartup) {
 				endReplay();
 			}
-
-			if(!replayState)
+			else if(!replayState)
 				startLastGoal (0, 0);
 		}
 

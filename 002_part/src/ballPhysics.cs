@@ -134,9 +134,14 @@ public class ballPhysics : MonoBehaviour {
 		
 		if (velocity.y == 0 && transform.position.y == initialY) {
 			desacceleration = getFrictionForce() / weight;
+			// Friction stops the ball; it never turns it back.
+			if (desacceleration.magnitude * Time.deltaTime >= velocity.magnitude) {
+				velocity = Vector3.zero;
+			}
 		}
 		else {
 			desacceleration.x = 0;
+			desacceleration.y = 0;
 			desacceleration.z = 0;
 
 			desacceleration += getDragForce() / weight;
