@@ -1,7 +1,7 @@
 /*
  * StrikerLogic.c: a plain stand-in for the native match engine.
  *
- * The scripts import this library with [DllImport("StrikerLogic")] (Globals.cs, GlobalData.2.cs,
+ * The scripts import this library with [DllImport("StrikerLogic")] (Globals.cs, Player.cs,
  * CameraFreekick.cs, ShootGUI.cs, accelerometerController.cs, AnimationController.cs). This file
  * holds exactly those entry points and a small deterministic match model written from what the
  * scripts need; it is not the real engine.
