@@ -514,8 +514,8 @@ public class BravinexGUI : MonoBehaviour
 				{
 					int row = i / array_cols;
 					int column = i % array_cols;
-					rect.x = x + (float)(column * array_offx) * BravinexGUI.xp;
-					rect.y = y + (float)(row * array_offy) * BravinexGUI.yp;
+					rect.x = x + column * array_offx * BravinexGUI.xp;
+					rect.y = y + row * array_offy * BravinexGUI.yp;
 					actualDraw(i);
 				}
 				rect.x = x;
@@ -626,7 +626,7 @@ public class BravinexGUI : MonoBehaviour
 						if (gui_controller != null)
 						{
 							int button_pressed = 0;
-							if (joystick_button != 0)
+							if (joystick_button != CustomInputManager.ButtonType.None)
 							{
 								if (player_button == CustomInputManager.PlayerType.Player1)
 								{
@@ -685,8 +685,8 @@ public class BravinexGUI : MonoBehaviour
 				float y = rect.y;
 				for (int j = 0; j < array_num; j++)
 				{
-					rect.x = x + (float)(j * array_offx) * BravinexGUI.xp;
-					rect.y = y + (float)(j * array_offy) * BravinexGUI.yp;
+					rect.x = x + j * array_offx * BravinexGUI.xp;
+					rect.y = y + j * array_offy * BravinexGUI.yp;
 					UnityEngine.GUI.Label(rect, text, style);
 				}
 				rect.x = x;
@@ -754,33 +754,33 @@ public class BravinexGUI : MonoBehaviour
 				{
 					percentHeight = 1f;
 				}
-				width = (int)((float)tex.width * percentWidth);
-				height = (int)((float)tex.height * percentHeight);
+				width = (int)(tex.width * percentWidth);
+				height = (int)(tex.height * percentHeight);
 			}
 			if (type == GUIObjectType.VerticalScrollBox)
 			{
 				if (expand_scrollbox)
 				{
-					rect = new Rect((float)scrollbox_padding.left * BravinexGUI.xp, (float)scrollbox_padding.top * BravinexGUI.xp, BravinexGUI.width - (float)scrollbox_padding.left * BravinexGUI.xp - (float)scrollbox_padding.right * BravinexGUI.xp, BravinexGUI.screen_height - (float)scrollbox_padding.top * BravinexGUI.xp - (float)scrollbox_padding.bottom * BravinexGUI.xp);
+					rect = new Rect(scrollbox_padding.left * BravinexGUI.xp, scrollbox_padding.top * BravinexGUI.xp, BravinexGUI.width - scrollbox_padding.left * BravinexGUI.xp - scrollbox_padding.right * BravinexGUI.xp, BravinexGUI.screen_height - scrollbox_padding.top * BravinexGUI.xp - scrollbox_padding.bottom * BravinexGUI.xp);
 					width = (int)(rect.width / BravinexGUI.xp);
 					height = (int)(rect.height / BravinexGUI.yp);
 				}
 				else
 				{
-					rect = getRectSize(anchor, (float)offx * BravinexGUI.xp, (float)offy * BravinexGUI.yp, (float)width * BravinexGUI.xp, (float)height * BravinexGUI.yp, parent_rect);
+					rect = getRectSize(anchor, offx * BravinexGUI.xp, offy * BravinexGUI.yp, width * BravinexGUI.xp, height * BravinexGUI.yp, parent_rect);
 				}
-				scroll_rect = new Rect(0f, 0f, rect.width, (float)scrollbox_height * BravinexGUI.yp);
+				scroll_rect = new Rect(0f, 0f, rect.width, scrollbox_height * BravinexGUI.yp);
 			}
 			else
 			{
-				rect = getRectSize(anchor, (float)offx * BravinexGUI.xp, (float)offy * BravinexGUI.yp, (float)width * BravinexGUI.xp, (float)height * BravinexGUI.yp, parent_rect);
+				rect = getRectSize(anchor, offx * BravinexGUI.xp, offy * BravinexGUI.yp, width * BravinexGUI.xp, height * BravinexGUI.yp, parent_rect);
 			}
-			style.fontSize = (int)((float)fontSize * BravinexGUI.xp);
+			style.fontSize = (int)(fontSize * BravinexGUI.xp);
 			style.font = font;
 			style.normal.textColor = text_color;
 			setTexture(current_tex);
 			style.alignment = text_anchor;
-			style.padding = new RectOffset((int)((float)text_padding.left * BravinexGUI.xp), (int)((float)text_padding.right * BravinexGUI.xp), (int)((float)text_padding.top * BravinexGUI.yp), (int)((float)text_padding.bottom * BravinexGUI.yp));
+			style.padding = new RectOffset((int)(text_padding.left * BravinexGUI.xp), (int)(text_padding.right * BravinexGUI.xp), (int)(text_padding.top * BravinexGUI.yp), (int)(text_padding.bottom * BravinexGUI.yp));
 			if (tex == null)
 			{
 				style.wordWrap = true;
@@ -838,7 +838,7 @@ public class BravinexGUI : MonoBehaviour
 		public void setFontSize(int s)
 		{
 			fontSize = s;
-			style.fontSize = (int)((float)fontSize * BravinexGUI.xp);
+			style.fontSize = (int)(fontSize * BravinexGUI.xp);
 		}
 
 		public static Rect getRectSize(TextAnchor anchor, float offsetx, float offsety, float w, float h, Rect parent_rect)
@@ -1020,7 +1020,7 @@ public class BravinexGUI : MonoBehaviour
 			width = Screen.width;
 			height = Screen.height;
 		}
-		screen_height = height - (float)last_height;
+		screen_height = height - last_height;
 		full_screen = new Rect(0f, 0f, width, screen_height);
 		float aspect = width / height;
 		finalw = base_width;
@@ -1068,7 +1068,7 @@ public class BravinexGUI : MonoBehaviour
 
 	public void DrawBody()
 	{
-		if ((bool)skin)
+		if (skin)
 		{
 			UnityEngine.GUI.skin = skin;
 		}
@@ -1135,25 +1135,25 @@ public class BravinexGUI : MonoBehaviour
 		}
 		if (Time.realtimeSinceStartup - last_move_time > 0.2f)
 		{
-			if (CustomInputManager.GetAxis("Joy0X") < -0.4f || CustomInputManager.GetAxis("Joy1X") < -0.4f)
+			if (CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_0_AXIS_X) < -0.4f || CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_1_AXIS_X) < -0.4f)
 			{
 				last_move_time = Time.realtimeSinceStartup;
 				goLeftButton();
 				return;
 			}
-			if (CustomInputManager.GetAxis("Joy0X") > 0.4f || CustomInputManager.GetAxis("Joy1X") > 0.4f)
+			if (CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_0_AXIS_X) > 0.4f || CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_1_AXIS_X) > 0.4f)
 			{
 				last_move_time = Time.realtimeSinceStartup;
 				goRightButton();
 				return;
 			}
-			if (CustomInputManager.GetAxis("Joy0Y") < -0.4f || CustomInputManager.GetAxis("Joy1Y") < -0.4f)
+			if (CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_0_AXIS_Y) < -0.4f || CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_1_AXIS_Y) < -0.4f)
 			{
 				last_move_time = Time.realtimeSinceStartup;
 				goUpButton();
 				return;
 			}
-			if (CustomInputManager.GetAxis("Joy0Y") > 0.4f || CustomInputManager.GetAxis("Joy1Y") > 0.4f)
+			if (CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_0_AXIS_Y) > 0.4f || CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_1_AXIS_Y) > 0.4f)
 			{
 				last_move_time = Time.realtimeSinceStartup;
 				goDownButton();
@@ -1186,27 +1186,27 @@ public class BravinexGUI : MonoBehaviour
 
 	public bool navigateSelectP1()
 	{
-		return Input.GetKeyDown(KeyCode.Return) || CustomInputManager.GetButton("Joy0O");
+		return Input.GetKeyDown(KeyCode.Return) || CustomInputManager.GetButton(CustomInputManager.JOYSTICK_0_BUTTON_O);
 	}
 
 	public bool navigateSelectP2()
 	{
-		return CustomInputManager.GetButton("Joy1O");
+		return CustomInputManager.GetButton(CustomInputManager.JOYSTICK_1_BUTTON_O);
 	}
 
 	public bool navigateBack()
 	{
-		return Input.GetKeyDown(KeyCode.Tab) || Input.GetKeyDown(KeyCode.Backspace) || CustomInputManager.GetButton("Joy0A") || CustomInputManager.GetButton("Joy1A");
+		return Input.GetKeyDown(KeyCode.Tab) || Input.GetKeyDown(KeyCode.Backspace) || CustomInputManager.GetButton(CustomInputManager.JOYSTICK_0_BUTTON_A) || CustomInputManager.GetButton(CustomInputManager.JOYSTICK_1_BUTTON_A);
 	}
 
 	public bool navigateAny()
 	{
-		return Input.anyKeyDown || CustomInputManager.GetButton("Joy0O") || CustomInputManager.GetButton("Joy1O");
+		return Input.anyKeyDown || CustomInputManager.GetButton(CustomInputManager.JOYSTICK_0_BUTTON_O) || CustomInputManager.GetButton(CustomInputManager.JOYSTICK_1_BUTTON_O);
 	}
 
 	public bool navigateStart()
 	{
-		return Input.GetKeyDown(KeyCode.Escape) || CustomInputManager.GetButton("Joy0A") || CustomInputManager.GetButton("Joy1A");
+		return Input.GetKeyDown(KeyCode.Escape) || CustomInputManager.GetButton(CustomInputManager.JOYSTICK_0_BUTTON_A) || CustomInputManager.GetButton(CustomInputManager.JOYSTICK_1_BUTTON_A);
 	}
 
 	private float valorate(float val1, float val2)

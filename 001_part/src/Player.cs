@@ -351,7 +351,7 @@ public class Player {
     float vdefense = this.calcularStatpowerup(this.reduceStat(this.defense, 0.6f), Player.STAT_DEFENSE);
     float vtechnique = this.calcularStatpowerup(this.reduceStat(this.technique, 0.6f), Player.STAT_TECHNIQUE);
     //La stat strength solamente hace falta recalcularla cuando se eliminan las mechas.
-    float vstrength = this.calcularStatpowerup((float)this.strength, Player.STAT_STRENGTH);
+    float vstrength = this.calcularStatpowerup(this.strength, Player.STAT_STRENGTH);
     // Stamina is sent unboosted as the last argument, while strength goes in the parameter the
     // native signature calls stamina.
     setStatsPlayerP(0, this.player_num, vspeed, vshoot, vdefense, vtechnique, vstrength, this.stamina);        
