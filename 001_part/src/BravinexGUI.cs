@@ -252,8 +252,7 @@ public class BravinexGUI : MonoBehaviour
 
 		public static RectOffset cloneRect(RectOffset r)
 		{
-			RectOffset rectOffset = new RectOffset(r.left, r.right, r.top, r.bottom);
-			return rectOffset;
+			return new RectOffset(r.left, r.right, r.top, r.bottom);
 		}
 
 		public bool isButton()

@@ -18,10 +18,6 @@ public abstract class BravinexGUIController : MonoBehaviour {
 		}
 	}
 	public void OnClickListenerWrapper(string gameobj, string element,int index, int player) {
-		string goParentName = transform.name;
-		if (transform.parent!=null) {
-			goParentName = transform.parent.name;
-		}
 		OnClickListener(gameobj, element, index, player);
 	}
 	public virtual void OnFocusLost(string gameobj, string element) {
@@ -37,9 +33,7 @@ public abstract class BravinexGUIController : MonoBehaviour {
 		if (q==null) {
 			return null;
 		}
-		BravinexGUI.GUIObject o = q.FindElement(element);
-		
-		return o;		
+		return q.FindElement(element);
 		
 	}
 }

@@ -399,8 +399,7 @@ public class Player {
             // Reads the boost code for this stat from the current power's table row, using the
             // STAT_ constant as the index.
             int p = this.GetPower(this.currentPower).powerup_stats[type_stat];
-            bool max = false;
-      return this.calcularStatpowerup(stat, p, max);
+      return this.calcularStatpowerup(stat, p, false);
     }
     return stat;
   }
@@ -813,8 +812,7 @@ public class Player {
   /*  FCT: SHORTEN NAME OF PLAYER E.G: D. MARADONA (12 chars max) */
   public string ShortenName() {
     // Builds "initial. last word" for multi-word names; for example, "Aaa Bbbb" becomes "A. Bbbb".
-    string s = name;
-    s = string.Empty;
+    string s = string.Empty;
     string[] result = name.Trim().Split(" ".ToCharArray());
     // The initial is added only when there are at least two words and the last word is under 8
     // characters.

@@ -14,8 +14,7 @@ public class RankingData
 	
 	public static RankingData parseJSON(Dictionary<string,object> item) {
 		RankingData r = new RankingData();
-		string idTeam = (string)item["id"];
-		r.idTeam = int.Parse(idTeam);
+		r.idTeam = int.Parse((string)item["id"]);
 		r.players = (string)item["players"];
 		r.points = (string)item["points"];
 		return r;

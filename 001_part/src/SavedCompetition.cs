@@ -451,8 +451,7 @@ public class SavedCompetition  {
 		//Buscamos el ultimo partido
 		DataTable dt = GlobalData.database.ExecuteQuery("select * from matches where id_competition="+comp.id+" and id_saved_game="+this.id+" order by round desc;");
 		Match m = Match.loadMatch(dt.Rows[0]);
-		int winner = m.getGanador();
-		return winner;
+		return m.getGanador();
 	}
 	
 	

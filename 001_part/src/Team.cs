@@ -287,10 +287,8 @@ public class lineupSortComparer : IComparer
 
 public void savePlayersStats(SqliteDatabase db, int savegame,bool saveStats){
 int sanction = 0;
-int moreSanction = 0;
 	foreach(Player player  in players){
-		moreSanction = player.saveStatsAfterMatch(db,savegame,saveStats);
-		sanction += moreSanction;
+		sanction += player.saveStatsAfterMatch(db,savegame,saveStats);
 	}
 		if(sanction > 0){
 			Missions.addMission(Missions.sancion,1,true);
