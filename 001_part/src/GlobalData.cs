@@ -341,7 +341,7 @@ public class GlobalData : MonoBehaviour {
 	
 	// Powers
 	public static int nPowersAttack = 0;
-	public static int nPowersSrptint = 0;
+	public static int nPowersSprint = 0;
 	public static int nPowersTackle = 0;
 	
 	public static int powerShootLevel = 0;
@@ -365,10 +365,10 @@ public class GlobalData : MonoBehaviour {
 		
 		powerEncrypted = PlayerPrefs.GetString("POWER_SPRINT_NUM", "0");
 		if (powerEncrypted == "0") {
-			nPowersSrptint = 5;
+			nPowersSprint = 5;
 		}
 		else {
-			nPowersSrptint = int.Parse(EncDec.Decrypt(powerEncrypted, "YOUR_PREFS_KEY"));
+			nPowersSprint = int.Parse(EncDec.Decrypt(powerEncrypted, "YOUR_PREFS_KEY"));
 		}
 		
 		powerEncrypted = PlayerPrefs.GetString("POWER_TACKLE_NUM", "0");
@@ -429,8 +429,8 @@ public class GlobalData : MonoBehaviour {
 			}
 		}
 		else if (_type == "M") {
-			if (nPowersSrptint > 0) {
-				nPowersSrptint--;
+			if (nPowersSprint > 0) {
+				nPowersSprint--;
 				result = true;
 			}
 		}
@@ -457,8 +457,8 @@ public class GlobalData : MonoBehaviour {
 			nPowersTackle =  Mathf.Clamp(nPowersTackle,0,int.MaxValue);
 		}
 		else if (_type == "M") {
-			nPowersSrptint += _num;
-			nPowersSrptint = Mathf.Clamp(nPowersSrptint,0,int.MaxValue);
+			nPowersSprint += _num;
+			nPowersSprint = Mathf.Clamp(nPowersSprint,0,int.MaxValue);
 		}
 		
 		SavePowerNum();
@@ -476,7 +476,7 @@ public class GlobalData : MonoBehaviour {
 	/// </summary>
 	static void SavePowerNum() {
 		PlayerPrefs.SetString("POWER_ATTACK_NUM", EncDec.Encrypt(nPowersAttack.ToString(), "YOUR_PREFS_KEY"));
-		PlayerPrefs.SetString("POWER_SPRINT_NUM", EncDec.Encrypt(nPowersSrptint.ToString(), "YOUR_PREFS_KEY"));	
+		PlayerPrefs.SetString("POWER_SPRINT_NUM", EncDec.Encrypt(nPowersSprint.ToString(), "YOUR_PREFS_KEY"));	
 		PlayerPrefs.SetString("POWER_TACKLE_NUM", EncDec.Encrypt(nPowersTackle.ToString(), "YOUR_PREFS_KEY"));
 		PlayerPrefs.Save();
 	}
@@ -492,7 +492,7 @@ public class GlobalData : MonoBehaviour {
 			PlayerPrefs.SetInt("friendly_team2", team2.id);
 		}
 		
-		string time_level = string.Empty;
+		string stadium_prefix = string.Empty;
 
 		int local_level = 0;
 		if (GlobalData.local_team == 1) {
@@ -508,32 +508,32 @@ public class GlobalData : MonoBehaviour {
 			// Big stadiums, get no prefix. Level 85 and up, and any other size, get "full_" with
 			// hour cut to 0 or 1, which means day or night.
 			if (local_level < 65) {
-				time_level = "med_";
+				stadium_prefix = "med_";
 			} else {
 				if (local_level < 75) {
-					time_level = "med_";
+					stadium_prefix = "med_";
 				} else {
 					if (local_level < 85) {
-						time_level = string.Empty;
+						stadium_prefix = string.Empty;
 					} else {
 						hour = hour % 2;
-						time_level = "full_";
+						stadium_prefix = "full_";
 					}
 				}
 			}
 		} else {
 
 			if (stadium == StadiumSize.Little) {
-				time_level = "med_";
+				stadium_prefix = "med_";
 			} else {
 				if (stadium == StadiumSize.Medium) {
-					time_level = "med_";
+					stadium_prefix = "med_";
 				} else {
 					if (stadium == StadiumSize.Big) {
-						time_level = string.Empty;
+						stadium_prefix = string.Empty;
 					} else {
 						hour = hour % 2;
-						time_level = "full_";
+						stadium_prefix = "full_";
 					}
 				}
 			}
@@ -541,8 +541,8 @@ public class GlobalData : MonoBehaviour {
 		
 		// The "full_" scenes need a screen at least 1900 pixels wide. Narrower screens fall back
 		// to the unprefixed scene and roll a new hour, so rain and dawn become possible again.
-		if ((time_level == "full_") && (Screen.width < 1900)) {
-			time_level = string.Empty;
+		if ((stadium_prefix == "full_") && (Screen.width < 1900)) {
+			stadium_prefix = string.Empty;
 			hour = UnityEngine.Random.Range(0, 7);
 		}
 		
@@ -576,7 +576,7 @@ public class GlobalData : MonoBehaviour {
 		
 		MusicSingleton.pauseMusic();
 		
-		return (time_level + select_hour + "StadiumLevel");
+		return (stadium_prefix + select_hour + "StadiumLevel");
 	}
 	
 	// Career
@@ -1108,20 +1108,20 @@ public class GlobalData : MonoBehaviour {
 		
 			// Each player has a 1 in 100 chance of a red card and 9 in 100 of a yellow (draws 1 to
 			// 9), and never both.
-			int worry_player = random.Next(100);
-			if (worry_player < 1) {
+			int card_draw = random.Next(100);
+			if (card_draw < 1) {
 				team1.players[i].red_cards++;
 			} else {
-				if (worry_player < 10) {
+				if (card_draw < 10) {
 					team1.players[i].yellow_cards++;
 				}
 			}
 		
-			worry_player = random.Next(100);
-			if (worry_player < 1) {
+			card_draw = random.Next(100);
+			if (card_draw < 1) {
 				team2.players[i].red_cards++;
 			} else {
-				if (worry_player < 10) {
+				if (card_draw < 10) {
 					team2.players[i].yellow_cards++;
 				}
 			}
@@ -1320,11 +1320,11 @@ public class GlobalData : MonoBehaviour {
 			// The matchday moves on even when no fixtures were found.
 			currentcompetition.data++;
 			
-			int match_college = 1;
+			int match_fase = 1;
 			if (last_competition != null) {
 				// Taken before fase changes below, so it reflects the stage of the matchday just
 				// played and picks the result screen.
-				match_college = last_competition.fase;
+				match_fase = last_competition.fase;
 
 				if (last_competition.fase == 1) {
 					DataTable dtMatchesInLeague = database.ExecuteQuery("select * from matches where id_saved_game=" +
@@ -1481,14 +1481,14 @@ public class GlobalData : MonoBehaviour {
 			if (match_played_ok) {
 				mobileIntegration.trackGameResultEvent(Difficult, goals_1, goals_2);
 
-				if (match_college == 1) {
+				if (match_fase == 1) {
 					goToInterstital(GameScreen.LeagueResults, string.Empty);
 				} else {
 					goToInterstital(GameScreen.Finals, string.Empty);
 				}
 			}
 			else {
-				if (match_college == 1) {
+				if (match_fase == 1) {
 					goToInterstital(GameScreen.LeagueResults, GameScreen.LeagueResults, string.Empty);
 				} else {
 					goToInterstital(GameScreen.Finals, GameScreen.Finals, string.Empty);

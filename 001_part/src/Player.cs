@@ -303,7 +303,7 @@ public class Player {
       }
 
       // Default powerup level 1, attack
-      return powerups_params_level_1[0];
+      return powerups_params_level_1[Player.POWER_ATTACK];
   }
 
   // FCT: POWERUP: Set position as powerup and configure it

@@ -203,7 +203,7 @@ public void loadPlayers(SqliteDatabase database,int savegame,bool force_reload){
 
 	//cargando portero
 	DataRow[] substitutes_array =null;
-	int size_total =0;
+	int substitute_keepers =0;
 	table  = database.ExecuteQuery("select * from players where rol='G' and id in ("+ids11+","+ids+");");
 	//el titular es el de menor lineup
 	table.Rows = table.Rows.OrderBy(r => (int)lineup_order[r["id"]]).ToList();
@@ -213,7 +213,7 @@ public void loadPlayers(SqliteDatabase database,int savegame,bool force_reload){
 		order++;
 		if(table.Rows.Count>1){
 			substitutes_array = new DataRow[table.Rows.Count-1];
-			size_total = table.Rows.Count-1;
+			substitute_keepers = table.Rows.Count-1;
 			for(int i=1;i <table.Rows.Count;i++){
 				
 				substitutes_array[i-1] = table.Rows[i];
@@ -232,7 +232,7 @@ public void loadPlayers(SqliteDatabase database,int savegame,bool force_reload){
 	
 	//coger los jugadores suplentes y el portero 2
 	table  = database.ExecuteQuery("select * from players where rol!='G' and id in ( "+ids+" ) limit 100;");
-	substitutes = new Player[table.Rows.Count+size_total];
+	substitutes = new Player[table.Rows.Count+substitute_keepers];
 	if(substitutes_array!=null){
 		for(int i=0;i <substitutes_array.Length;i++){
 			substitutes[i] = Player.loadPlayer(substitutes_array[i]);
@@ -241,8 +241,8 @@ public void loadPlayers(SqliteDatabase database,int savegame,bool force_reload){
 		}
 	}
 	for(int i=0; i < table.Rows.Count; i++){
-		substitutes[i+size_total] = Player.loadPlayer(table.Rows[i]);
-		substitutes[i+size_total].loadStats(database,savegame,order);
+		substitutes[i+substitute_keepers] = Player.loadPlayer(table.Rows[i]);
+		substitutes[i+substitute_keepers].loadStats(database,savegame,order);
 		order++;
 	}
 	all_players = new Player[players.Length+substitutes.Length+1];

@@ -159,8 +159,8 @@ public class GUIControllerGame : BravinexGUIController
 		}
 		else if(t == POWER_TEX.SPRINT)
 		{
-			powershootbtn.setTexture(texPowerSprint); powershootbtn.setFullText(GlobalData.nPowersSrptint.ToString());
-			if(GlobalData.nPowersSrptint <= 0) powershootbtn.enabled = false;
+			powershootbtn.setTexture(texPowerSprint); powershootbtn.setFullText(GlobalData.nPowersSprint.ToString());
+			if(GlobalData.nPowersSprint <= 0) powershootbtn.enabled = false;
 			else powershootbtn.enabled = true;
 		}
 
