@@ -272,9 +272,9 @@ public class AnimationController : MonoBehaviour
         player.setStats(player_num);
         switch(powerup_active)
         {
-        case 0:/* ENERGIA NATURAL */
+        case Player.POWER_ATTACK:/* ENERGIA NATURAL */
             break;
-        case 1:/* CAGADA MONUMENTAL */
+        case Player.POWER_DEFENSE_TACKLE:/* CAGADA MONUMENTAL */
             if(tackleFX)
             {
                 ParticleSystem[] array = tackleFX.gameObject.GetComponentsInChildren<ParticleSystem>();
@@ -316,9 +316,9 @@ public class AnimationController : MonoBehaviour
         player.setStats(player_num);
         switch(powerup_active)
         {
-        case 0:/* ENERGIA NATURAL */
+        case Player.POWER_ATTACK:/* ENERGIA NATURAL */
             break;
-        case 1:/* CAGADA MONUMENTAL */
+        case Player.POWER_DEFENSE_TACKLE:/* CAGADA MONUMENTAL */
             if(tackleFX)
             {
                 ParticleSystem[] array = tackleFX.gameObject.GetComponentsInChildren<ParticleSystem>();

@@ -34,7 +34,7 @@ public class  GUIControllerFinalsResults: BravinexGUIController {
 			auxPersonalizerScript = equipo.GetComponent<personalizer>() as personalizer;
 			auxPersonalizerScript.setPlayerCustome(texgen, teamData.players[cont_p], teamData,false);
 
-			if(anim.GetInteger("state")==5){
+			if(anim.GetInteger("state")==AnimationController.CELEBRATION){
 				
 				anim.SetInteger("celebrationType", UnityEngine.Random.Range(0, 2));
 			}

@@ -128,31 +128,31 @@ public class GUIControllerMatchResult : BravinexGUIController
 			if(GlobalData.state == GameState.Career)
 			{
 				
-				p1_anim = GlobalData.type_carrer == 1 ? 5 : 13;
+				p1_anim = GlobalData.type_carrer == 1 ? AnimationController.CELEBRATION : AnimationController.SORROW;
 				if(GlobalData.goals_2 > GlobalData.goals_1)
 				{
-					p2_anim = 5;
+					p2_anim = AnimationController.CELEBRATION;
 				}
 				else
 				{
-					p2_anim = 13;
+					p2_anim = AnimationController.SORROW;
 				}
 			}
 			else
 			{
 				if(GlobalData.goals_1 > GlobalData.goals_2)
 				{
-					p1_anim = 5;
-					p2_anim = 13;
+					p1_anim = AnimationController.CELEBRATION;
+					p2_anim = AnimationController.SORROW;
 				}
 				else if(GlobalData.goals_1 == GlobalData.goals_2)
 				{
-					p1_anim = p2_anim = 13;
+					p1_anim = p2_anim = AnimationController.SORROW;
 				}
 				else if(GlobalData.goals_2 > GlobalData.goals_1)
 				{
-					p1_anim = 13;
-					p2_anim = 5;
+					p1_anim = AnimationController.SORROW;
+					p2_anim = AnimationController.CELEBRATION;
 				}
 			}
 			

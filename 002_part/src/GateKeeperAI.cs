@@ -62,7 +62,7 @@ public class GateKeeperAI : MonoBehaviour {
 		}
 		
 		if (GlobalData.keeperControlled && !firstSelect){
-			setAction( 0 ); //Ready
+			setAction( AnimationController.KEEPER_STOPPED ); //Ready
 			selectDecision(GlobalData.keeperDecision);
 			
 			firstSelect = true;
@@ -70,7 +70,7 @@ public class GateKeeperAI : MonoBehaviour {
 		}
 		else if (blocketTime < Time.realtimeSinceStartup && !firstSelect && !GlobalData.keeperControlled){
 			blocketTime = 0;
-			setAction( 0 ); //Ready
+			setAction( AnimationController.KEEPER_STOPPED ); //Ready
 			selectDecision(-1);
 			
 			firstSelect = true;
@@ -87,29 +87,29 @@ public class GateKeeperAI : MonoBehaviour {
 			if (blocketTime < Time.realtimeSinceStartup){
 				if (GlobalData.penaltyGoal){
 					//Goal
-					setAction( 12 );
+					setAction( AnimationController.KEEPER_SORROW );
 					return;
 				}
 				else if (GlobalData.penaltyOut) {
 					//OUT
-					setAction( 11 );
+					setAction( AnimationController.KEEPER_CELEBRATION );
 					return;
 				}
 				else{
 					if (ball.transform.position.z > 690){
-						setAction( 0 ); //Ready
+						setAction( AnimationController.KEEPER_STOPPED ); //Ready
 						speed = speedStopped;
 					}
 					else if (getDistance(xDest, zDest) > 5){
 						speed = speedRunning;
 
 						//Correrem al finalizar el tancament
-						setAction( 2 ); //Run
+						setAction( AnimationController.KEEPER_RUNNING ); //Run
 						setDestination(ball.transform.position.x, ball.transform.position.z);
 					}
 					else{
 						speed = speedStopped;
-						setAction( 0 ); //Ready
+						setAction( AnimationController.KEEPER_STOPPED ); //Ready
 					}
 				}
 				
@@ -190,7 +190,7 @@ public class GateKeeperAI : MonoBehaviour {
 			//Get ball close
 			blocketTime = Time.realtimeSinceStartup + 0.5f;
 			setDestination( ball.transform.position.x, ball.transform.position.z);
-			setAction( 2 ); //Run
+			setAction( AnimationController.KEEPER_RUNNING ); //Run
 			speed = speedRunning;
 			timeAtSpeed = 0;
 		}
@@ -239,7 +239,7 @@ public class GateKeeperAI : MonoBehaviour {
 		if (GlobalData.penaltyShoot == false){
 			blocketTime = 0;
 			speed = speedStopped;
-			setAction( 0 ); //Ready
+			setAction( AnimationController.KEEPER_STOPPED ); //Ready
 			firstSelect = false;
 			transform.position = initialPos;
 			transform.LookAt(new Vector3(initialPos.x, transform.position.y, initialPos.z-10));

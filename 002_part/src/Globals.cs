@@ -571,7 +571,7 @@ public class Globals : MonoBehaviour
 			}
 
 
-			if(idxPlayer == Globals.MIDWALK)
+			if(idxPlayer == 20)
 				return false;
 		}
 
@@ -581,17 +581,17 @@ public class Globals : MonoBehaviour
 		else if(this.lastTeamWithBall == 1)
 			defending = true;
 
-		if(defending && player.currentPower != 1)
-			player.SetCurrentPower(1);
+		if(defending && player.currentPower != Player.POWER_DEFENSE_TACKLE)
+			player.SetCurrentPower(Player.POWER_DEFENSE_TACKLE);
 
 		if(player.rol == "M" || player.rol == "D")
 		{
-			if(hasBall && player.currentPower != 2)
-				player.SetCurrentPower(2);
+			if(hasBall && player.currentPower != Player.POWER_SPEED)
+				player.SetCurrentPower(Player.POWER_SPEED);
 		}
 
-		if(player.rol == "F" && hasBall && player.currentPower != 0)
-			player.SetCurrentPower(0);
+		if(player.rol == "F" && hasBall && player.currentPower != Player.POWER_ATTACK)
+			player.SetCurrentPower(Player.POWER_ATTACK);
 
 		//Lets check if we have a power
 		if(player.powerup)
@@ -607,7 +607,7 @@ public class Globals : MonoBehaviour
 				has_free_slot_location = true;
 		}
 		//If we don't have the ball and are not using a power we won't be showing it for now
-		if(!getControlledHasBall() && player.currentPower == 0)
+		if(!getControlledHasBall() && player.currentPower == Player.POWER_ATTACK)
 			return false;
 
 		if(!can_use_power || !has_free_slot_location)
@@ -639,11 +639,11 @@ public class Globals : MonoBehaviour
 		{	
 			ac.setActivatePowerNow(true);
 			player.activatePowerup();
-			if(player.currentPower == 0)
+			if(player.currentPower == Player.POWER_ATTACK)
 				GlobalData.ModifyPowerNum("A", -1);
-			if(player.currentPower == 1)
+			if(player.currentPower == Player.POWER_DEFENSE_TACKLE)
 				GlobalData.ModifyPowerNum("D", -1);
-			if(player.currentPower == 2)
+			if(player.currentPower == Player.POWER_SPEED)
 				GlobalData.ModifyPowerNum("M", -1);
 		}
 	}
@@ -1475,7 +1475,7 @@ public class Globals : MonoBehaviour
 			if(x==0){
 				keeper0Draranix[0] = Instantiate(gk, new Vector3(200, 0, 165), Quaternion.Euler(0,90,0)) as GameObject;
 				keeper0Script[0] = keeper0Draranix[0].GetComponent<AnimationController>();
-				keeper0Script[0].player_id = Globals.MIDWALK;
+				keeper0Script[0].player_id = 20;
 				keeper0Hands = keeper0Script[0].ballRoot;
 				keeper0Script[0].default_anim = 503;
 				keeper0Script[0].ball = ball;
@@ -1912,14 +1912,14 @@ public class Globals : MonoBehaviour
 
 		if(player_controlled != null && CheckShowPowerButton()){
 
-			if(player_controlled.currentPower == 0){
+			if(player_controlled.currentPower == Player.POWER_ATTACK){
 				guiGame.SetPowerButton(GUIControllerGame.POWER_TEX.SHOOT, true);
 			}
-			else if(player_controlled.currentPower == 1){
+			else if(player_controlled.currentPower == Player.POWER_DEFENSE_TACKLE){
 				guiGame.SetPowerButton(GUIControllerGame.POWER_TEX.TACKLE, true);
 			} 
 
-			if(player_controlled.currentPower == 2){
+			if(player_controlled.currentPower == Player.POWER_SPEED){
 				guiGame.SetPowerButton(GUIControllerGame.POWER_TEX.SPRINT, true);
 			}
 		}else{
@@ -2101,7 +2101,7 @@ public class Globals : MonoBehaviour
 			
 			if(player_controlled.powerup_active)
 			{
-				if(player_controlled.currentPower == 1 || player_controlled.currentPower == 0)
+				if(player_controlled.currentPower == Player.POWER_DEFENSE_TACKLE || player_controlled.currentPower == Player.POWER_ATTACK)
 				{
 					if(!shoot && player_controlled.powerup_level>=100f)
 						shoot=true;
@@ -2117,7 +2117,7 @@ public class Globals : MonoBehaviour
 			
 			for(int x=0; x<GlobalData.team1.players.Length; x++)
 			{
-				Globals.setPlayerSpecialTackle(0,x, GlobalData.team1.players[x].powerup_active && GlobalData.team1.players[x].currentPower == 1, speedPowerTackle);
+				Globals.setPlayerSpecialTackle(0,x, GlobalData.team1.players[x].powerup_active && GlobalData.team1.players[x].currentPower == Player.POWER_DEFENSE_TACKLE, speedPowerTackle);
 			}
 
 			if (player_controlled.powerup_active && player_controlled.powerup_first_person_shoot) {
@@ -2455,7 +2455,7 @@ public class Globals : MonoBehaviour
 				team0Draranix [i].transform.LookAt (auxV3);
 			}
 			
-			if (states [i ] != 0) {
+			if (states [i ] != STOPPED) {
 				matchStarted = true;
 			}
 			if (matchStarted) {
@@ -2495,7 +2495,7 @@ public class Globals : MonoBehaviour
 				team1Draranix [i].transform.LookAt (auxV3);
 			}
 			
-			if ( states [i + 11] != 0) {
+			if ( states [i + 11] != STOPPED) {
 				matchStarted = true;
 			}
 			if (matchStarted) {
@@ -2672,7 +2672,7 @@ public class Globals : MonoBehaviour
 			
 			keeper0Script [0].setSpeed (_animationSpeed);
 			keeper1Script [0].setSpeed (_animationSpeed);
-			if (_effects != null && _effects [Globals.MIDWALK] != -1) {
+			if (_effects != null && _effects [20] != -1) {
 				if (keeper0Script [0].GetPowerUpActive () == -1)
 					keeper0Script [0].activatePowerup (true);
 			}
