@@ -30,8 +30,8 @@ public class  GUIControllerFinalsResults: BravinexGUIController {
 		int cont_p =0;
 		foreach (GameObject equipo in team){
 			
-			Animator anim = equipo.GetComponent<Animator>() as Animator;
-			auxPersonalizerScript = equipo.GetComponent<personalizer>() as personalizer;
+			Animator anim = equipo.GetComponent<Animator>();
+			auxPersonalizerScript = equipo.GetComponent<personalizer>();
 			auxPersonalizerScript.setPlayerCustome(texgen, teamData.players[cont_p], teamData,false);
 
 			if(anim.GetInteger("state")==AnimationController.CELEBRATION){

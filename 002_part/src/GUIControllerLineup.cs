@@ -280,8 +280,8 @@ public class GUIControllerLineup : BravinexGUIController {
 	private void RespotionBoletes() {
 		int[,] coord = Tactic.tactic_coordinates[key];
 		for(int i=0; i < 10; i++) {
-			float posx = ((float)coord[i,0])/22.0f*600.0f-80.0f;
-			float posy = ((float)coord[i,1])/22.0f*700.0f-50.0f;
+			float posx = coord[i,0]/22.0f*600.0f-80.0f;
+			float posy = coord[i,1]/22.0f*700.0f-50.0f;
 			boletes[i].offx = (int)posx;
 			boletes[i].offy = (int)posy;
 			boletes[i].setFullText(team.players[i].dorsal + " " + team.players[i].ShortenName());

@@ -267,8 +267,8 @@ public class GUIControllerMatchPreview : BravinexGUIController
 		int [,] coord = Tactic.tactic_coordinates[getTacticName(key)];
 		for(int i=0; i < 10; i++) {
 			GUIObject obj = gui.FindElement("boleta_"+team+"_"+(i+2));
-			obj.offx = (int)(((float)coord[i,0])*17.0f);
-			obj.offy = (int)(((float)coord[i,1])*22.0f) - 30;
+			obj.offx = (int)(coord[i,0]*17.0f);
+			obj.offy = (int)(coord[i,1]*22.0f) - 30;
 			if(team == 1){
 				obj.setText(GlobalData.team1.players[i].ShortenName());
 				if(GlobalData.team1.players[i].injured > 0){

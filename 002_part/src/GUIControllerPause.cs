@@ -424,7 +424,7 @@ public class GUIControllerPause : BravinexGUIController
 		    {
 				// set stamina for player based on attribute "strength"
 				Player p = GlobalData.team1.players[i];
-				p.stamina = (int)(CareerConfig.initial_state_stamina*(198+p.strength)/297);
+				p.stamina = CareerConfig.initial_state_stamina*(198+p.strength)/297;
 			}
 			
 			

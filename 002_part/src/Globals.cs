@@ -2602,7 +2602,7 @@ public class Globals : MonoBehaviour
 		if (controlledId < 10) {
 			ac = team0Script[controlledId];
 		} else {
-			ac = (AnimationController)keeper0Script[0];
+			ac = keeper0Script[0];
 		}
 		auxV3 = ac.shadow.position;
 		auxV3.y = 2.5f;
@@ -2692,7 +2692,7 @@ public class Globals : MonoBehaviour
 			float dist = diffV3.sqrMagnitude;
 			
 			
-			GlobalData.ballVelocity = dist / (float)Time.deltaTime;
+			GlobalData.ballVelocity = dist / Time.deltaTime;
 			
 			dist *= 4;
 			

@@ -4,7 +4,7 @@ public class ballPhysics : MonoBehaviour {
 
 	private const float weight = 0.43f;
 	private const float gravity = 9.8f;
-	private const float weightForce = (float)(weight * gravity);
+	private const float weightForce = weight * gravity;
 
 	private const float radius = 0.4f;
 

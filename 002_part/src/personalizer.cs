@@ -183,7 +183,7 @@ public class personalizer : MonoBehaviour
 		{
 			float base_height = height;
 			float rest = base_height - 180;
-			base_height = 180 + (float)rest*1.0f;
+			base_height = 180 + rest*1.0f;
 
 			if(default_scale == 0.0f)
 				default_scale = this.transform.localScale.x;
@@ -192,7 +192,7 @@ public class personalizer : MonoBehaviour
 			
 			rest = newyscale - 58;
 			
-			float newxzscale = 58 - ((float)rest * 0.25f);
+			float newxzscale = 58 - (rest * 0.25f);
 			
 			this.transform.localScale = new Vector3(newxzscale ,newyscale, newxzscale);
 		}
