@@ -64,9 +64,7 @@ public class GUIControllerMatchPreview : BravinexGUIController
 			GlobalData.team1.loadPlayers(GlobalData.database,competition);
 			GlobalData.team2.loadPlayers(GlobalData.database,competition);
 
-			int tactic = PlayerPrefs.GetInt("TacticSelected",0);
-
-			Tactic[] tactics = Tactic.loadTactics();
+			Tactic.loadTactics();
 
 			if(GlobalData.state == GameState.Competition) {
 				if(GlobalData.team1.players[0].lineup == 0){

@@ -48,8 +48,6 @@ public class GUIControllerSplash : BravinexGUIController {
 		if (gameobj == "load") {			
 			Player p = Player.loadCaptain(GlobalData.database, 355);
 			playerpers1.setCaptainCustome(p);
-			int teamNumber1 = PlayerPrefs.GetInt ("friendly_team1", 319);
-			int teamNumber2 = PlayerPrefs.GetInt ("friendly_team2", 349); 
             
             p = Player.loadCaptain (GlobalData.database, 319);
             

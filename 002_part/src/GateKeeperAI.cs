@@ -143,7 +143,6 @@ public class GateKeeperAI : MonoBehaviour {
 		float _incx;
 		float x;
 		float x_;
-		float dife;
 
 		_incy = GlobalData.penaltyForce.z;
 
@@ -158,13 +157,11 @@ public class GateKeeperAI : MonoBehaviour {
 
 		_incx = x_ - transform.position.x;
 
-		dife = _incx;
-
-		if (dife < -10){
+		if (_incx < -10){
 			//Jump left
 			return 5;
 		}
-		else if (dife > 10){
+		else if (_incx > 10){
 			//Jump right
 			return 6;
 		}

@@ -1335,9 +1335,7 @@ public class Globals : MonoBehaviour
 		
 		TextAsset textFile = (TextAsset) Resources.Load(fileName, typeof(TextAsset));
 
-		byte[] bytesAux = textFile.bytes;
-
-		return bytesAux;
+		return textFile.bytes;
 	}
 
 	public  Transform getTransform(Transform obj, string mesh)
@@ -1709,8 +1707,7 @@ public class Globals : MonoBehaviour
 	//custom from X to 99
 	private float recalcularStatCustom(float stat, float minstat)
 	{
-		float ret = minstat + (99.0f - minstat) / 99.0f * stat;
-		return ret;
+		return minstat + (99.0f - minstat) / 99.0f * stat;
 	}
 	
 	private float calcularStatpowerup(float stat, int powerup, bool poner_a_full)
