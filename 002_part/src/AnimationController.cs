@@ -277,8 +277,8 @@ public class AnimationController : MonoBehaviour
         case Player.POWER_DEFENSE_TACKLE:/* CAGADA MONUMENTAL */
             if(tackleFX)
             {
-                ParticleSystem[] array = tackleFX.gameObject.GetComponentsInChildren<ParticleSystem>();
-                foreach(ParticleSystem psys in array)
+                ParticleSystem[] particles = tackleFX.gameObject.GetComponentsInChildren<ParticleSystem>();
+                foreach(ParticleSystem psys in particles)
                 {
                     psys.Play();
                 }
@@ -321,8 +321,8 @@ public class AnimationController : MonoBehaviour
         case Player.POWER_DEFENSE_TACKLE:/* CAGADA MONUMENTAL */
             if(tackleFX)
             {
-                ParticleSystem[] array = tackleFX.gameObject.GetComponentsInChildren<ParticleSystem>();
-                foreach(ParticleSystem psys in array)
+                ParticleSystem[] particles = tackleFX.gameObject.GetComponentsInChildren<ParticleSystem>();
+                foreach(ParticleSystem psys in particles)
                 {
                     psys.Stop();
                 }

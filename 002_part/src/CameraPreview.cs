@@ -17,10 +17,10 @@ public class CameraPreview : MonoBehaviour
         transform.gameObject.SetActiveRecursively(true);
         animation.Play();
         
-        GameObject pumpa = GameObject.Find("sostre_grades");
-        if(pumpa != null)
+        GameObject sostre_go = GameObject.Find("sostre_grades");
+        if(sostre_go != null)
         {
-            sostre = pumpa.transform;
+            sostre = sostre_go.transform;
         }
     }
     

@@ -14,7 +14,7 @@ public class GUIControllerOptions : BravinexGUIController
 	private BravinexGUI.GUIObject labelControl;
 	
 	private int diff_level;
-	private int duration_mins;
+	private int duration_level;
 	private int control_select;
 	
 	private BravinexGUI.GUIObject barDifficulty;
@@ -78,7 +78,7 @@ public class GUIControllerOptions : BravinexGUIController
 			}
 			
 			diff_level = PlayerPrefs.GetInt("DifficultyLevel", 0);
-			duration_mins = PlayerPrefs.GetInt("Duration", 1);
+			duration_level = PlayerPrefs.GetInt("Duration", 1);
 			control_select = PlayerPrefs.GetInt("Control", 0);
 			
 			FillGUIFromState();
@@ -130,7 +130,7 @@ public class GUIControllerOptions : BravinexGUIController
 				if(GlobalData.state == GameState.CompetitionCreation)
 				{
 					GlobalData.currentcompetition.dificulty = diff_level;
-					GlobalData.currentcompetition.match_time = duration_mins;
+					GlobalData.currentcompetition.match_time = duration_level;
 					GlobalData.currentcompetition.control = control_select;
 					
 					GlobalData.currentcompetition.season = 0;
@@ -162,10 +162,10 @@ public class GUIControllerOptions : BravinexGUIController
 				}
 				else if(gameobj == "GUISelectBarDuration")
 				{
-					duration_mins++;
-					if (duration_mins >= 3)
+					duration_level++;
+					if (duration_level >= 3)
 					{
-						duration_mins = 0;
+						duration_level = 0;
 					}
 				}
 				else if(gameobj == "GUISelectBarControl")
@@ -189,10 +189,10 @@ public class GUIControllerOptions : BravinexGUIController
 				}
 				else if(gameobj == "GUISelectBarDuration")
 				{
-					duration_mins--;
-					if (duration_mins < 0)
+					duration_level--;
+					if (duration_level < 0)
 					{
-						duration_mins = 2;
+						duration_level = 2;
 					}
 				}
 				else if(gameobj == "GUISelectBarControl")
@@ -225,15 +225,15 @@ public class GUIControllerOptions : BravinexGUIController
 		}
 		
 		// length of the game label
-		if(duration_mins == 0)
+		if(duration_level == 0)
 		{
 			labelLength.setFullText(LocaleManager.getLiteral("num_minutes", "num", "3"));
 		}
-		else if(duration_mins == 1)
+		else if(duration_level == 1)
 		{
 			labelLength.setFullText(LocaleManager.getLiteral("num_minutes", "num", "5"));
 		}
-		else if(duration_mins == 2)
+		else if(duration_level == 2)
 		{
 			labelLength.setFullText(LocaleManager.getLiteral("num_minutes", "num", "10"));
 		}
@@ -252,12 +252,12 @@ public class GUIControllerOptions : BravinexGUIController
 	private void SaveState()
 	{
 		PlayerPrefs.SetInt("DifficultyLevel", diff_level);
-		PlayerPrefs.SetInt("Duration", duration_mins);
+		PlayerPrefs.SetInt("Duration", duration_level);
 		PlayerPrefs.SetInt("Control", control_select);
 
 		PlayerPrefs.Save();
 		GlobalData.setDifficult(diff_level);
-		GlobalData.setDuration(duration_mins);
+		GlobalData.setDuration(duration_level);
 		GlobalData.setControl(control_select);
 	}
 	

@@ -139,20 +139,20 @@ public class Globals : MonoBehaviour
 	CameraPowerup camera_powerup;
 	PowerShootController powerShootC;
 
-	GameObject[] team0Draranix;
+	GameObject[] team0Objects;
 	AnimationController[] team0Script;
 	personalizer auxPersonalizerScript;
 
-	GameObject[] team1Draranix;
+	GameObject[] team1Objects;
 	AnimationController[] team1Script;
 
-	GameObject[] keeper0Draranix;
+	GameObject[] keeper0Objects;
 	AnimationController[] keeper0Script;
 
-	GameObject[] keeper1Draranix;
+	GameObject[] keeper1Objects;
 	AnimationController[] keeper1Script;
 
-	GameObject[] refereesDraranix;
+	GameObject[] refereesObjects;
 	AnimationController[] refereesScript;
 
 	GameObject ball;
@@ -1400,11 +1400,11 @@ public class Globals : MonoBehaviour
 
 		lastResult = 9;
 
-		team0Draranix = new GameObject[10];
-		team1Draranix = new GameObject[10];
-		keeper0Draranix = new GameObject[1];
-		keeper1Draranix = new GameObject[1];
-		refereesDraranix = new GameObject[3];
+		team0Objects = new GameObject[10];
+		team1Objects = new GameObject[10];
+		keeper0Objects = new GameObject[1];
+		keeper1Objects = new GameObject[1];
+		refereesObjects = new GameObject[3];
 		
 		positionsAndDirections = new float[111]; //MAX 3 REFEREES
 		states = new int[25]; //MAX 3 REFEREES
@@ -1445,8 +1445,8 @@ public class Globals : MonoBehaviour
 			if(x==0){
 				for(int num=0; num<10; num++)
 				{
-					team0Draranix[num] = Instantiate(tallMidLittle[0], new Vector3(200, 0, (num+1)*15), Quaternion.Euler(0,90,0)) as GameObject;
-					team0Script[num] = team0Draranix[num].GetComponent<AnimationController>();
+					team0Objects[num] = Instantiate(tallMidLittle[0], new Vector3(200, 0, (num+1)*15), Quaternion.Euler(0,90,0)) as GameObject;
+					team0Script[num] = team0Objects[num].GetComponent<AnimationController>();
 					team0Script[num].ball = ball;
 					team0Script[num].player_id = num;
 					team0Script[num].team_id = 0;
@@ -1460,8 +1460,8 @@ public class Globals : MonoBehaviour
 			{
 				for(int num=0; num<10; num++)
 				{
-					team1Draranix[num] = Instantiate(tallMidLittle[0], new Vector3(200, 0, -(num+1)*15), Quaternion.Euler(0,90,0)) as GameObject;
-					team1Script[num] = team1Draranix[num].GetComponent<AnimationController>();
+					team1Objects[num] = Instantiate(tallMidLittle[0], new Vector3(200, 0, -(num+1)*15), Quaternion.Euler(0,90,0)) as GameObject;
+					team1Script[num] = team1Objects[num].GetComponent<AnimationController>();
 					team1Script[num].ball = ball;
 					team1Script[num].player_id = -1;
 					team1Script[num].team_id = 1;
@@ -1471,8 +1471,8 @@ public class Globals : MonoBehaviour
 				}
 			}
 			if(x==0){
-				keeper0Draranix[0] = Instantiate(gk, new Vector3(200, 0, 165), Quaternion.Euler(0,90,0)) as GameObject;
-				keeper0Script[0] = keeper0Draranix[0].GetComponent<AnimationController>();
+				keeper0Objects[0] = Instantiate(gk, new Vector3(200, 0, 165), Quaternion.Euler(0,90,0)) as GameObject;
+				keeper0Script[0] = keeper0Objects[0].GetComponent<AnimationController>();
 				keeper0Script[0].player_id = 20;
 				keeper0Hands = keeper0Script[0].ballRoot;
 				keeper0Script[0].default_anim = 503;
@@ -1481,8 +1481,8 @@ public class Globals : MonoBehaviour
 			}
 			else
 			{
-				keeper1Draranix[0] = Instantiate(gkVisitor, new Vector3(200, 0, -165), Quaternion.Euler(0,90,0)) as GameObject;
-				keeper1Script[0] = keeper1Draranix[0].GetComponent<AnimationController>();
+				keeper1Objects[0] = Instantiate(gkVisitor, new Vector3(200, 0, -165), Quaternion.Euler(0,90,0)) as GameObject;
+				keeper1Script[0] = keeper1Objects[0].GetComponent<AnimationController>();
 				keeper1Script[0].player_id = -1;
 				keeper1Hands = keeper1Script[0].ballRoot;
 				keeper1Script[0].default_anim = 503;
@@ -1494,8 +1494,8 @@ public class Globals : MonoBehaviour
 		ball.transform.position = new Vector3(0, 2.5f, 0);
 
 		for (int x=0; x<3; x++) {
-			refereesDraranix[x] = Instantiate(refereeGO, new Vector3(100, 0, (x+1)*60), Quaternion.Euler(0,90,0)) as GameObject;
-			refereesScript[x] = refereesDraranix[x].GetComponent<AnimationController>();
+			refereesObjects[x] = Instantiate(refereeGO, new Vector3(100, 0, (x+1)*60), Quaternion.Euler(0,90,0)) as GameObject;
+			refereesScript[x] = refereesObjects[x].GetComponent<AnimationController>();
 			if(x==2){
 
 				refereesScript[x].flag.enabled=false;
@@ -1864,10 +1864,10 @@ public class Globals : MonoBehaviour
 				{	
 					if(x==0)
 					{
-						auxPersonalizerScript = team0Draranix[num].GetComponent<personalizer> ();
+						auxPersonalizerScript = team0Objects[num].GetComponent<personalizer> ();
 						auxPersonalizerScript.setPlayerCustome (texgen, GlobalData.team1.players[num], GlobalData.team1, false);
 					}else{
-						auxPersonalizerScript = team1Draranix[num].GetComponent<personalizer> ();
+						auxPersonalizerScript = team1Objects[num].GetComponent<personalizer> ();
 						auxPersonalizerScript.setPlayerCustome (texgen, GlobalData.team2.players[num], GlobalData.team2, false);
 					}
 				}
@@ -1995,7 +1995,7 @@ public class Globals : MonoBehaviour
 					}
 				}
 				//aux
-				if (replayCount % Replay.GetMagicNumber() == 0) {
+				if (replayCount % Replay.GetBufferSize() == 0) {
 					for (int x = 0; x < 10; x++) {
 						team0Script [x].disablePowerup();
 					}
@@ -2445,11 +2445,11 @@ public class Globals : MonoBehaviour
 
 			auxV3.x = positionsAndDirections [counterPositions];
 			auxV3.z = positionsAndDirections [counterPositions + 1];
-			team0Draranix [i].transform.position = auxV3;
+			team0Objects [i].transform.position = auxV3;
 			auxV3.x = positionsAndDirections [counterPositions + 2];
 			auxV3.z = positionsAndDirections [counterPositions + 3];
-			if (auxV3 != team0Draranix [i].transform.position) {
-				team0Draranix [i].transform.LookAt (auxV3);
+			if (auxV3 != team0Objects [i].transform.position) {
+				team0Objects [i].transform.LookAt (auxV3);
 			}
 			
 			if (states [i ] != STOPPED) {
@@ -2472,11 +2472,11 @@ public class Globals : MonoBehaviour
 		}
 		auxV3.x = positionsAndDirections [counterPositions];
 		auxV3.z = positionsAndDirections [counterPositions + 1];
-		keeper0Draranix [0].transform.position = auxV3;
+		keeper0Objects [0].transform.position = auxV3;
 		auxV3.x = positionsAndDirections [counterPositions + 2];
 		auxV3.z = positionsAndDirections [counterPositions + 3];
-		if (auxV3 != keeper0Draranix [0].transform.position && !keeper0Script[0].isJumping()) {
-			keeper0Draranix [0].transform.LookAt (auxV3);
+		if (auxV3 != keeper0Objects [0].transform.position && !keeper0Script[0].isJumping()) {
+			keeper0Objects [0].transform.LookAt (auxV3);
 		}
 		keeper0Script [0].setStateKeeper (states [10]);
 		counterPositions+=4;
@@ -2485,11 +2485,11 @@ public class Globals : MonoBehaviour
 
 			auxV3.x = positionsAndDirections [counterPositions ];
 			auxV3.z = positionsAndDirections [counterPositions + 1];
-			team1Draranix [i].transform.position = auxV3;
+			team1Objects [i].transform.position = auxV3;
 			auxV3.x = positionsAndDirections [counterPositions + 2];
 			auxV3.z = positionsAndDirections [counterPositions + 3];
-			if (auxV3 != team1Draranix [i].transform.position) {
-				team1Draranix [i].transform.LookAt (auxV3);
+			if (auxV3 != team1Objects [i].transform.position) {
+				team1Objects [i].transform.LookAt (auxV3);
 			}
 			
 			if ( states [i + 11] != STOPPED) {
@@ -2512,12 +2512,12 @@ public class Globals : MonoBehaviour
 		auxV3.z = positionsAndDirections[counterPositions + 1];
 		
 		if (auxV3 != Vector3.zero) {
-			keeper1Draranix [0].transform.position = auxV3;
+			keeper1Objects [0].transform.position = auxV3;
 		}
 		auxV3.x = positionsAndDirections[counterPositions + 2];
 		auxV3.z = positionsAndDirections[counterPositions + 3];
-		if (auxV3 != keeper1Draranix [0].transform.position && !keeper1Script[0].isJumping()) {
-			keeper1Draranix [0].transform.LookAt (auxV3);
+		if (auxV3 != keeper1Objects [0].transform.position && !keeper1Script[0].isJumping()) {
+			keeper1Objects [0].transform.LookAt (auxV3);
 		}
 		keeper1Script [0].setStateKeeper (states [21]);
 		counterPositions+=4;
@@ -2526,14 +2526,14 @@ public class Globals : MonoBehaviour
 			auxV3.x = positionsAndDirections[counterPositions];
 			auxV3.z = positionsAndDirections[counterPositions + 1];
 			
-			if (auxV3 != refereesDraranix [i].transform.position) {
-				refereesDraranix[i].transform.position =  auxV3;
+			if (auxV3 != refereesObjects [i].transform.position) {
+				refereesObjects[i].transform.position =  auxV3;
 			}
 			
 			auxV3.x = positionsAndDirections[counterPositions + 2];
 			auxV3.z = positionsAndDirections[counterPositions + 3];
-			if (auxV3 != refereesDraranix [i].transform.position) {
-				refereesDraranix [i].transform.LookAt(auxV3);
+			if (auxV3 != refereesObjects [i].transform.position) {
+				refereesObjects [i].transform.LookAt(auxV3);
 			}
 			refereesScript[i].setStateReferee(states[22 + i]);
 			counterPositions+=4;

@@ -17,7 +17,7 @@ public class GuiControllerPenalties : MonoBehaviour
 	/// <summary>
 	/// Round number from 1 to 5, used in the slot names result1_N and result2_N.
 	/// </summary>
-	int penaltyShoot = 1;
+	int penaltyRound = 1;
 	BravinexGUI guiPen;
 
 	void Start ()
@@ -45,22 +45,22 @@ public class GuiControllerPenalties : MonoBehaviour
 			// penaltyOut wins if both flags are set; when neither is set the slot keeps its
 			// texture.
 			if (GlobalData.penaltyOut) {
-				guiPen.FindElement ("result1_" + penaltyShoot).setTexture (texMiss);
+				guiPen.FindElement ("result1_" + penaltyRound).setTexture (texMiss);
 			} else if (GlobalData.penaltyGoal) {
-				guiPen.FindElement ("result1_" + penaltyShoot).setTexture (texGoal);
+				guiPen.FindElement ("result1_" + penaltyRound).setTexture (texGoal);
 			}
 			team1 = false;
 		} else {
 			if (GlobalData.penaltyOut) {
-				guiPen.FindElement ("result2_" + penaltyShoot).setTexture (texMiss);
+				guiPen.FindElement ("result2_" + penaltyRound).setTexture (texMiss);
 			} else if (GlobalData.penaltyGoal) {
-				guiPen.FindElement ("result2_" + penaltyShoot).setTexture (texGoal);
+				guiPen.FindElement ("result2_" + penaltyRound).setTexture (texGoal);
 			}
 			// The round advances only after team 2 has kicked, so each round holds one kick per
 			// team.
-			penaltyShoot++;
+			penaltyRound++;
 			team1 = true;
-			if (penaltyShoot > 5) {
+			if (penaltyRound > 5) {
 				resetGui();
 			}
 		}
@@ -76,7 +76,7 @@ public class GuiControllerPenalties : MonoBehaviour
 			guiPen.FindElement ("result2_" + i).setTexture (texNoshot);
 		}
 		team1 = true;
-		penaltyShoot = 1;
+		penaltyRound = 1;
 	}
 	
 }

@@ -47,15 +47,15 @@ public class PlanetOrbit : MonoBehaviour
 	/// halfway point and falls back to 410, so the camera pulls out and back in. At progress 0.25
 	/// the distance is 430.
 	/// </summary>
-	void planetAnimUpdate(float size){
+	void planetAnimUpdate(float progress){
 		float mindist = 40f;
 		float basedist = 410f;
-		x = sx + (nx - sx) * size;
-		y = sy + (ny - sy) * size;
-		if(size<.5f)
-			distance=basedist +  mindist * size / .5f;
+		x = sx + (nx - sx) * progress;
+		y = sy + (ny - sy) * progress;
+		if(progress<.5f)
+			distance=basedist +  mindist * progress / .5f;
 		else
-			distance=basedist +  mindist - mindist * (size-.5f) / .5f;
+			distance=basedist +  mindist - mindist * (progress-.5f) / .5f;
 	}
 	
 	void LateUpdate ()
