@@ -2088,10 +2088,10 @@ public class Globals : MonoBehaviour
 			}
 			if (CustomInputManager.joysticks_available)
 			{
-				inputX += CustomInputManager.GetAxis("Joy0X");
-				inputY += CustomInputManager.GetAxis("Joy0Y");
-				shoot = (shoot || CustomInputManager.GetButton("Joy0O")) && (!first_person_shoot_active);
-				pass = (pass || CustomInputManager.GetButton("Joy0A"));
+				inputX += CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_0_AXIS_X);
+				inputY += CustomInputManager.GetAxis(CustomInputManager.JOYSTICK_0_AXIS_Y);
+				shoot = (shoot || CustomInputManager.GetButton(CustomInputManager.JOYSTICK_0_BUTTON_O)) && (!first_person_shoot_active);
+				pass = (pass || CustomInputManager.GetButton(CustomInputManager.JOYSTICK_0_BUTTON_A));
 			}
 			
 			
